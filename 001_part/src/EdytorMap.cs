@@ -1,0 +1,566 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Editor camera script. It builds a grid of tiles the size of rozmiarMapy and keeps a brush under
+/// "Rodzic" that follows the mouse. Left click commits the brush, right click deletes objects, and
+/// every change is repeated at the mirror cells chosen by lustro.
+/// </summary>
+[Serializable]
+public class EdytorMap : MonoBehaviour
+{
+	public string nazwaMapy;
+
+	public Vector2 rozmiarMapy;
+
+	public int rozmiarPola;
+
+	public int wybranyObiekt;
+
+	public GameObject[] obiekty;
+
+	public bool gwiazda;
+
+	/// <summary>
+	/// 1 copies across the vertical axis; 2 also copies across the horizontal axis and both axes;
+	/// -1 copies only across both axes (point reflection).
+	/// </summary>
+	public int lustro;
+
+	public GameObject poleBudowa;
+
+	private int liczba;
+
+	private GameObject mapa;
+
+	private GameObject mapaObiekty;
+
+	private GameObject mapaPola;
+
+	private Vector2 pozycjaMyszki;
+
+	private GameObject rodzic;
+
+	/// <summary>
+	/// Tile at index (a, i) stands at world (a, i), so a rounded world position is also its cell
+	/// index.
+	/// </summary>
+	private GameObject[,] pola;
+
+	public UnityEngine.UI.Image poleZaznaczenia;
+
+	private Vector2 staraPozycja;
+
+	private int staryObiekt;
+
+	private int staryRozmiar;
+
+	/// <summary>
+	/// Absolute brush angle in degrees. Obrot adds to it and writes the total onto every brush
+	/// piece.
+	/// </summary>
+	private int z;
+
+	public virtual void Start()
+	{
+		GetComponent<Camera>().useOcclusionCulling = false;
+		// GameObject.Find only finds active objects, so these canvases must be active when the
+		// editor starts.
+		GameObject.Find("Canvas").SetActive(false);
+		GameObject.Find("CanvasSwiat").SetActive(false);
+		GameObject.Find("CanvasSkalowanie").SetActive(false);
+		GameObject.Find("CanvasSkalowanieStatic").SetActive(false);
+		transform.rotation = Quaternion.identity;
+		transform.position = new Vector3(
+			transform.position.x,
+			transform.position.y,
+			-10
+		);
+		Camera.main.orthographic = true;
+		mapa = new GameObject();
+		mapa.name = "Mapa";
+		mapaObiekty = new GameObject();
+		mapaObiekty.name = "Obiekty";
+		mapaObiekty.transform.parent = mapa.transform;
+		mapaPola = new GameObject();
+		mapaPola.name = "Pola";
+		mapaPola.transform.parent = mapa.transform;
+		rodzic = new GameObject();
+		rodzic.name = "Rodzic";
+		pola = (GameObject[,])Array.CreateInstance(
+			typeof(GameObject),
+			new int[2] { (int)rozmiarMapy.x, (int)rozmiarMapy.y }
+		);
+		for (int a = 0; a < rozmiarMapy.x; a++)
+		{
+			for (int i = 0; i < rozmiarMapy.y; i++)
+			{
+				pola[a, i] = (GameObject)Instantiate(
+					poleBudowa,
+					new Vector2((float)a, (float)i),
+					Quaternion.identity
+				);
+				pola[a, i].transform.parent = mapaPola.transform;
+			}
+		}
+		PozycjaMyszki();
+		staryObiekt = wybranyObiekt;
+		staryRozmiar = rozmiarPola;
+		if (rozmiarPola >= 0)
+			Tworz();
+	}
+
+	public virtual void PozycjaMyszki()
+	{
+		// Depth 10 matches the camera at z = -10, so the point falls on the z = 0 plane of the
+		// tiles. Rounding then snaps it to a cell.
+		Vector3 vector = Camera.main.ScreenToWorldPoint(
+			new Vector3(
+				Input.mousePosition.x,
+				Input.mousePosition.y,
+				10
+			)
+		);
+		pozycjaMyszki = new Vector2(
+			Mathf.Round(vector.x),
+			Mathf.Round(vector.y)
+		);
+	}
+
+	public virtual void Update()
+	{
+		PozycjaMyszki();
+		Dodawanie();
+		// Scrolling up shrinks orthographicSize by half the delta. Zooming in stops once the size
+		// is 1 or less; zooming out is always allowed.
+		if (Camera.main.orthographicSize > 1 || !(Input.mouseScrollDelta.y >= 0))
+			Camera.main.orthographicSize -= Input.mouseScrollDelta.y / 2;
+		if (Input.GetMouseButton(1))
+			Usun();
+		if (Input.GetKeyDown(KeyCode.S))
+			Zapisz();
+		Skrot();
+		// Pan speed follows zoom. Size 20 moves 0.5 units per frame at full axis input.
+		float num = Camera.main.orthographicSize / 40;
+		transform.position = new Vector3(
+			transform.position.x + Input.GetAxis("Horizontal") * num,
+			transform.position.y,
+			transform.position.z
+		);
+		transform.position = new Vector3(
+			transform.position.x,
+			transform.position.y + Input.GetAxis("Vertical") * num,
+			transform.position.z
+		);
+	}
+
+	public virtual void Zapisz()
+	{
+		Profiler.maxNumberOfSamplesPerFrame = -1;
+	}
+
+	public virtual void Dodawanie()
+	{
+		// liczba counts the brush pieces; 0 means there is no brush.
+		if (liczba > 0)
+		{
+			rodzic.transform.position = pozycjaMyszki;
+			if (Input.GetMouseButton(0))
+			{
+				Transform transform = rodzic.transform;
+				// All pieces are clones of one prefab, so the first child's tag tells tiles from
+				// objects.
+				if (transform.GetChild(0).tag == "Neutralne")
+				{
+					for (int i = 0; i < liczba; i++)
+					{
+						// Always child 0. Each piece is reparented or detached before the next
+						// pass, so the next one moves up to index 0.
+						Transform transform2 = transform.GetChild(0).gameObject.transform;
+						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
+						if (vector2.x < 0 || vector2.x >= (float)rozmiarMapy.x || vector2.y < 0 || vector2.y >= (float)rozmiarMapy.y)
+						{
+							// Detached before Destroy because Destroy is deferred to frame end;
+							// otherwise GetChild(0) would return this piece again.
+							transform2.parent = null;
+							Destroy(transform2.gameObject);
+							continue;
+						}
+						// The old tile is removed and the brush piece takes its cell in pola, at z
+						// 0 instead of the preview's -0.01.
+						Destroy(pola[(int)vector2.x, (int)vector2.y].gameObject);
+						transform2.position = new Vector3(
+							transform2.position.x,
+							transform2.position.y,
+							0
+						);
+						transform2.parent = mapaPola.transform;
+						transform2.name = "Pole";
+						pola[(int)vector2.x, (int)vector2.y] = transform2.gameObject;
+						Lustro(transform2.gameObject, vector2);
+					}
+				}
+				else
+				{
+					for (int j = 0; j < liczba; j++)
+					{
+						Transform transform2 = transform.GetChild(0).gameObject.transform;
+						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
+						// An object is placed only inside the map and where no collider sits.
+						// Brush colliders are off, so the brush never blocks itself.
+						if (!Physics2D.OverlapPoint(transform2.position) && !(vector2.x < 0) && !(vector2.x >= (float)rozmiarMapy.x) && !(vector2.y < 0) && !(vector2.y >= (float)rozmiarMapy.y))
+						{
+							transform2.parent = mapaObiekty.transform;
+							// Names starting with "0" get a random suffix from -1000 to 999.
+							if (transform2.name.Substring(0, 1) == "0")
+								transform2.name = RuntimeServices.op_Addition(
+									transform2.name,
+									UnityEngine.Random.Range(-1000, 1000)
+								);
+							if (transform2.GetComponent<BoxCollider2D>())
+								transform2.GetComponent<BoxCollider2D>().enabled = true;
+							LustroObiekty(transform2.gameObject);
+							continue;
+						}
+						transform2.parent = null;
+						Destroy(transform2.gameObject);
+					}
+				}
+				// Every piece has left rodzic by now, so the brush is rebuilt.
+				Tworz();
+			}
+			if (staryObiekt != wybranyObiekt || staryRozmiar != rozmiarPola)
+			{
+				staryObiekt = wybranyObiekt;
+				staryRozmiar = rozmiarPola;
+				Tworz();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Builds the brush. Square: size 3 gives cells -1..1 (3x3); size 4 gives -2..1 (4x4, shifted
+	/// one cell down and left). Star: a diamond; size 3 gives 5 pieces of radius 1, size 4 gives 13
+	/// pieces of radius 2.
+	/// </summary>
+	public virtual void Tworz()
+	{
+		Destroy(rodzic);
+		rodzic = new GameObject();
+		rodzic.name = "Rodzic";
+		liczba = 0;
+		int a = 0;
+		if (rozmiarPola % 2 == 1)
+		{
+			a = 1;
+		}
+		int i = rozmiarPola / 2;
+		int w = 0;
+		GameObject gameObject = null;
+		if (!gwiazda)
+		{
+			for (int q = -i; q < i + a; q++)
+			{
+				for (w = -i; w < i + a; w++)
+				{
+					gameObject = (GameObject)
+						Instantiate(obiekty[wybranyObiekt], Vector2.zero, Quaternion.identity);
+					gameObject.transform.parent = rodzic.transform;
+					// z -0.01 draws the preview in front of the tiles at z 0.
+					gameObject.transform.localPosition = new Vector3(q, w, -0.01f);
+					gameObject.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
+					if (gameObject.GetComponent<BoxCollider2D>() && gameObject.tag != "Neutralne")
+						gameObject.GetComponent<BoxCollider2D>().enabled = false;
+					liczba++;
+				}
+			}
+		}
+		else
+		{
+			for (int q = -i; q <= i + a; q++)
+			{
+				for (int y = -w; y <= w; y++)
+				{
+					gameObject = (GameObject)
+						Instantiate(obiekty[wybranyObiekt], Vector2.zero, Quaternion.identity);
+					gameObject.transform.parent = rodzic.transform;
+					gameObject.transform.localPosition = new Vector3(q, y, -0.01f);
+					gameObject.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
+					if (gameObject.GetComponent<BoxCollider2D>() && gameObject.tag != "Neutralne")
+						gameObject.GetComponent<BoxCollider2D>().enabled = false;
+					liczba++;
+				}
+				if (q < 0)
+					w++;
+				else
+					w--;
+			}
+		}
+		// Prefabs whose names start with "0" or "1" keep their own rotation; others get the stored
+		// angle z.
+		if (gameObject != null && gameObject.name.Substring(0, 1) != "0" && gameObject.name.Substring(0, 1) != "1")
+			Obrot(0);
+	}
+
+	/// <summary>
+	/// Mirror cell is size - x - 1, e.g. width 20, x 3 gives 16. Copies with children turn +90
+	/// across x, -90 across y and -180 across both.
+	/// </summary>
+	public virtual void Lustro(GameObject dziecko, Vector2 poz)
+	{
+		GameObject gameObject;
+		if (lustro >= 1)
+		{
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(rozmiarMapy.x - poz.x - 1, poz.y),
+					dziecko.transform.rotation
+				);
+			Destroy(pola[(int)(rozmiarMapy.x - poz.x - 1), (int)poz.y].gameObject);
+			gameObject.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)poz.y] = gameObject;
+			if (dziecko.transform.childCount > 0)
+			{
+				gameObject.transform.eulerAngles = new Vector3(
+					gameObject.transform.eulerAngles.x,
+					gameObject.transform.eulerAngles.y,
+					gameObject.transform.eulerAngles.z + 90
+				);
+			}
+		}
+		if (lustro >= 2)
+		{
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(poz.x, rozmiarMapy.y - poz.y - 1),
+					dziecko.transform.rotation
+				);
+			Destroy(pola[(int)poz.x, (int)(rozmiarMapy.y - poz.y - 1)].gameObject);
+			gameObject.transform.parent = mapaPola.transform;
+			pola[(int)poz.x, (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			if (dziecko.transform.childCount > 0)
+			{
+				gameObject.transform.eulerAngles = new Vector3(
+					gameObject.transform.eulerAngles.x,
+					gameObject.transform.eulerAngles.y,
+					gameObject.transform.eulerAngles.z - 90
+				);
+			}
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1),
+					dziecko.transform.rotation
+				);
+			Destroy(
+				pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)].gameObject
+			);
+			gameObject.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			if (dziecko.transform.childCount > 0)
+			{
+				gameObject.transform.eulerAngles = new Vector3(
+					gameObject.transform.eulerAngles.x,
+					gameObject.transform.eulerAngles.y,
+					gameObject.transform.eulerAngles.z - 180
+				);
+			}
+		}
+		if (lustro == -1)
+		{
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1),
+					dziecko.transform.rotation
+				);
+			Destroy(
+				pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)].gameObject
+			);
+			gameObject.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			if (dziecko.transform.childCount > 0)
+			{
+				gameObject.transform.eulerAngles = new Vector3(
+					gameObject.transform.eulerAngles.x,
+					gameObject.transform.eulerAngles.y,
+					gameObject.transform.eulerAngles.z - 180
+				);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A copy is placed only where no collider is found. The mirror of an in-map cell stays in the
+	/// map, so no bounds check is needed.
+	/// </summary>
+	public virtual void LustroObiekty(GameObject dziecko)
+	{
+		Vector3 vector3 = dziecko.transform.position;
+		GameObject gameObject;
+		if (lustro >= 1 && !Physics2D.OverlapPoint(new Vector2(rozmiarMapy.x - vector3.x - 1, vector3.y)))
+		{
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(rozmiarMapy.x - vector3.x - 1, vector3.y),
+					dziecko.transform.rotation
+				);
+			gameObject.transform.parent = mapaObiekty.transform;
+		}
+		if (lustro >= 2)
+		{
+			if (
+				!Physics2D.OverlapPoint(
+					new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1)
+				)
+			)
+			{
+				gameObject = (GameObject)
+					Instantiate(
+						dziecko,
+						new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1),
+						dziecko.transform.rotation
+					);
+				gameObject.transform.parent = mapaObiekty.transform;
+			}
+			if (!Physics2D.OverlapPoint(new Vector2(vector3.x, rozmiarMapy.y - vector3.y - 1)))
+			{
+				gameObject = (GameObject)
+					Instantiate(
+						dziecko,
+						new Vector2(vector3.x, rozmiarMapy.y - vector3.y - 1),
+						dziecko.transform.rotation
+					);
+				gameObject.transform.parent = mapaObiekty.transform;
+			}
+		}
+		if (
+			lustro == -1
+			&& !Physics2D.OverlapPoint(
+				new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1)
+			)
+		)
+		{
+			gameObject = (GameObject)
+				Instantiate(
+					dziecko,
+					new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1),
+					dziecko.transform.rotation
+				);
+			gameObject.transform.parent = mapaObiekty.transform;
+		}
+	}
+
+	public virtual void Skrot()
+	{
+		if (Input.GetKeyDown(KeyCode.Alpha0))
+			wybranyObiekt = 0;
+		if (Input.GetKeyDown(KeyCode.Alpha1))
+			wybranyObiekt = 1;
+		if (Input.GetKeyDown(KeyCode.Alpha2))
+			wybranyObiekt = 2;
+		if (Input.GetKeyDown(KeyCode.Alpha3))
+			wybranyObiekt = 3;
+		if (Input.GetKeyDown(KeyCode.Alpha4))
+			wybranyObiekt = 4;
+		if (Input.GetKeyDown(KeyCode.Alpha5))
+			wybranyObiekt = 5;
+		if (Input.GetKeyDown(KeyCode.Alpha6))
+			wybranyObiekt = 6;
+		if (Input.GetKeyDown(KeyCode.Alpha7))
+			wybranyObiekt = 7;
+		if (Input.GetKeyDown(KeyCode.Alpha8))
+			wybranyObiekt = 8;
+		if (Input.GetKeyDown(KeyCode.Alpha9))
+			wybranyObiekt = 9;
+		if (Input.GetKeyDown(KeyCode.KeypadPlus))
+			rozmiarPola++;
+		if (Input.GetKeyDown(KeyCode.KeypadMinus))
+			rozmiarPola--;
+		if (Input.GetKeyDown(KeyCode.Keypad2) && wybranyObiekt < obiekty.Length - 1)
+			wybranyObiekt++;
+		if (Input.GetKeyDown(KeyCode.Keypad1) && wybranyObiekt > 1)
+			wybranyObiekt--;
+		if (Input.GetKeyDown(KeyCode.Keypad4))
+			Obrot(-90);
+		if (Input.GetKeyDown(KeyCode.Keypad5))
+			Obrot(90);
+		if (Input.GetKeyDown(KeyCode.Keypad7))
+			Obrot(-45);
+		if (Input.GetKeyDown(KeyCode.Keypad8))
+			Obrot(45);
+	}
+
+	/// <summary>
+	/// z is cumulative: 90 then -45 leaves every piece at 45. Obrot(0) only reapplies it.
+	/// </summary>
+	public virtual void Obrot(int wartosc)
+	{
+		z += wartosc;
+		for (int i = 0; i < rodzic.transform.childCount; i++)
+		{
+			rodzic.transform.GetChild(i).eulerAngles = new Vector3(
+				rodzic.transform.GetChild(i).eulerAngles.x,
+				rodzic.transform.GetChild(i).eulerAngles.y,
+				z
+			);
+		}
+	}
+
+	/// <summary>
+	/// Right click removes every non-tile collider under a brush cell. Tiles tagged "Neutralne" are
+	/// kept.
+	/// </summary>
+	public virtual void Usun()
+	{
+		for (int i = 0; i < liczba; i++)
+		{
+			if (
+				!Physics2D.OverlapPoint(rodzic.transform.GetChild(i).position)
+			)
+				continue;
+			GameObject gameObject = Physics2D.OverlapPoint(rodzic.transform.GetChild(i).position)
+				.gameObject;
+			if (gameObject.tag != "Neutralne")
+			{
+				Destroy(gameObject);
+				LustroUsun(rodzic.transform.GetChild(i).position);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Removes at the same mirror cells that LustroObiekty fills for the current lustro.
+	/// </summary>
+	public virtual void LustroUsun(Vector2 poz)
+	{
+		if (lustro >= 1)
+			Destroy(
+				Physics2D.OverlapPoint(new Vector2(rozmiarMapy.x - poz.x - 1, poz.y)).gameObject
+			);
+		if (lustro >= 2)
+		{
+			Destroy(
+				Physics2D.OverlapPoint(
+						new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1)
+					)
+					.gameObject
+			);
+			Destroy(
+				Physics2D.OverlapPoint(new Vector2(poz.x, rozmiarMapy.y - poz.y - 1)).gameObject
+			);
+		}
+		if (lustro == -1)
+			Destroy(
+				Physics2D.OverlapPoint(
+						new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1)
+					)
+					.gameObject
+			);
+	}
+}

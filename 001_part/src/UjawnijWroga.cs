@@ -1,0 +1,45 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class UjawnijWroga : MonoBehaviour
+{
+	/// <summary>
+	/// After a one-second delay, only units whose parent name starts with "1" enable their sight
+	/// trigger.
+	/// </summary>
+	public virtual IEnumerator Start()
+	{
+		yield return new WaitForSeconds(1);
+		if (this.transform.parent.name.Substring(0, 1) == "1")
+		{
+			((CircleCollider2D)this.GetComponent(typeof(CircleCollider2D))).enabled = true;
+		}
+	}
+
+	public virtual void OnTriggerEnter2D(Collider2D other)
+	{
+		// Sighting counts are raised on enter and lowered on exit, so each enter must be matched
+		// by an exit.
+		if (other.name.Substring(0, 1) != "1")
+		{
+			((Dostrzezony)other.GetComponent(typeof(Dostrzezony))).Dodaj();
+		}
+	}
+
+	public virtual void OnTriggerExit2D(Collider2D other)
+	{
+		if (other.name.Substring(0, 1) != "1")
+		{
+			((Dostrzezony)other.GetComponent(typeof(Dostrzezony))).Odejmij();
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

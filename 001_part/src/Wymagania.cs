@@ -1,0 +1,58 @@
+using System;
+using System.Text;using System.Linq;using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class Wymagania : MonoBehaviour
+{
+	public GameObject[] jednostkaLudzie;
+
+	public float[] czasBudowyLudzie;
+
+	public Vector3[] kosztJednostkiLudzie;
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	/// <summary>
+	/// Only rasa 1 has costs; any other race gets a zero cost and always succeeds when resources
+	/// are non-negative.
+	/// </summary>
+	public virtual bool SzkolJednostke(int rasa, int id, string nazwa)
+	{
+		Vector3 vector3Var = new Vector3();
+		if (rasa == 1)
+		{
+			vector3Var = this.kosztJednostkiLudzie[id];
+		}
+
+		Surowce surowce = (Surowce)GameObject.FindGameObjectWithTag("Surowce").transform.Find(nazwa).GetComponent(typeof(Surowce));
+		int succes = 0;
+		if (!(surowce.surowiec[0] - vector3Var.x < 0))
+		{
+			if (!(surowce.surowiec[1] - vector3Var.y < 0))
+			{
+				if (!(surowce.zywnoscMaksymalna < surowce.zywnosc + vector3Var.z))
+				{
+					// Cost x is gold, y is lumber and z is food; the fractional parts are dropped
+					// when writing back.
+					surowce.surowiec[0] = (int)(surowce.surowiec[0] - vector3Var.x);
+					surowce.surowiec[1] = (int)(surowce.surowiec[1] - vector3Var.y);
+					surowce.zywnosc = (int)(surowce.zywnosc + vector3Var.z);
+					succes = 1;
+				}
+			}
+		}
+		return succes != 0;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Text;using System.Linq;using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class ZasobyPrzygotowanie : MonoBehaviour
+{
+	public GameObject budowa;
+
+	public GameObject pien;
+
+	public GameObject trup;
+
+	public virtual void Start()
+	{
+		Zasoby zasoby = (Zasoby)this.GetComponent(typeof(Zasoby));
+		Zasoby.budowa = this.budowa;
+		Zasoby.pien = this.pien;
+		Zasoby.trup = this.trup;
+		// Its job ends after copying the prefabs into the static fields.
+		Destroy(this);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class Zwloki : MonoBehaviour
+{
+	public bool ozyw;
+
+	public virtual void Start()
+	{
+		if (!this.ozyw)
+		{
+			StartCoroutine(Bohater());
+		}
+		else
+		{
+			StartCoroutine(Jednostka());
+		}
+	}
+
+	/// <summary>
+	/// Heroes play a dissolve animation, then are removed after 3.25 seconds in total.
+	/// </summary>
+	public virtual IEnumerator Bohater()
+	{
+		yield return new WaitForSeconds(2);
+		((Animation)this.transform.GetChild(0).GetComponent<Animation>()).Play("Szkielet|dissipate");
+		yield return new WaitForSeconds(1.25f);
+		Destroy(this.gameObject);
+	}
+
+	public virtual IEnumerator Jednostka()
+	{
+		yield return new WaitForSeconds(1);
+		if (this.transform.childCount > 0)
+		{
+			Transform dziecko = this.transform.GetChild(0);
+			int i = 0;
+			// Twenty-five steps of 0.025 sink the model 0.625 along z over 2.5 seconds before it
+			// is removed.
+			while (i < 25)
+			{
+				float z = dziecko.transform.position.z + 0.025f;
+				Vector3 vector3Var = dziecko.transform.position;
+				vector3Var.z = z;
+				dziecko.transform.position = vector3Var;
+				yield return new WaitForSeconds(0.1f);
+				i += 1;
+			}
+			Destroy(dziecko.gameObject);
+		}
+		((BoxCollider2D)this.GetComponent(typeof(BoxCollider2D))).enabled = true;
+		yield return new WaitForSeconds(30);
+		Destroy(this.gameObject);
+	}
+
+	public virtual void Main()
+	{
+	}
+}
