@@ -49,8 +49,8 @@ public class BudowlaModernizacja:MonoBehaviour {
 		obiekt.tag = tag;   //nazwa gracza zostaje
 		//PRZYPISANIE KOLEJKI POPRZEDNIEMU BUDYNKOWI
 		if(tag != "1") {
-			// Writes to the prefab's Dane and not to the copy made above.
-			Dane skrypt = budynek.GetComponent<Dane>();
+			// The new building keeps the queue slot and value of the one it replaces.
+			Dane skrypt = obiekt.GetComponent<Dane>();
 			skrypt.kolejkaMiejsce = GetComponent<Dane>().kolejkaMiejsce;
 			skrypt.kolejkaWartosc = GetComponent<Dane>().kolejkaWartosc;
 		}

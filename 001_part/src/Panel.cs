@@ -67,6 +67,8 @@ public class Panel : MonoBehaviour {
 				((ZnajdzCel)ai[i].transform.Find("ZnajdzCel").GetComponent(typeof(ZnajdzCel))).cel = nowy.transform;
 			}
 		}
+		// A scene started again after the end of a game or from the pause menu runs.
+		Time.timeScale = 1;
 		kamera = this.transform;
 		siatka = (Siatka)this.GetComponent(typeof(Siatka));
 		Vector2 rozmiarMapy = siatka.rozmiarSwiata;
@@ -86,7 +88,7 @@ public class Panel : MonoBehaviour {
 
 	/// <summary>
 	/// nazwa "1" shows the loss banner and any other value shows the win banner. Time is then
-	/// frozen before the scene is reloaded.
+	/// frozen, and the scene is reloaded 2 seconds of real time later.
 	/// </summary>
 	public void ZakonczenieRozgrywki(string nazwa) {
 		Text napis = (Text)canvas.Find("Napis").GetComponent(typeof(Text));
@@ -104,7 +106,7 @@ public class Panel : MonoBehaviour {
 	}
 
 	public IEnumerator Tymczasowe() {
-		yield return new WaitForSeconds(2);
+		yield return new WaitForSecondsRealtime(2);
 		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
@@ -116,7 +118,7 @@ public class Panel : MonoBehaviour {
 
 	/// <summary>
 	/// okres drops by 5 on each frame without touches, so one free frame clears the cooldown that
-	/// the pan (1), order (2) or box (3) code sets.
+	/// the pan (1), order (2) or box (3) code sets. Frames without touches read the mouse.
 	/// </summary>
 	void Update() {
 		if (!stop) {
@@ -129,6 +131,7 @@ public class Panel : MonoBehaviour {
 			}
 			else {
 				okres -= 5;
+				Myszka();
 			}
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				Pauza();
@@ -160,8 +163,8 @@ public class Panel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The level goes up before the check, so any call past level 3 does nothing. Only upgrade
-	/// index 3 has an effect here.
+	/// The level goes up before the check, so any call past level 3 does nothing. Index 3 adds 10%
+	/// damage to the units that stand, any other index 12 armour.
 	/// </summary>
 	public void UlepszJednostki(string id, int i) {
 		Surowce surowce = (Surowce)GameObject.FindGameObjectWithTag("Surowce").transform.Find(id).GetComponent(typeof(Surowce));
@@ -175,13 +178,13 @@ public class Panel : MonoBehaviour {
 				if (d[j].name.Substring(2, 1) != "B") {
 					((AI)d[j].GetComponent(typeof(AI))).staty[0] += ((AI)d[j].GetComponent(typeof(AI))).staty[0] * 0.1f;
 				}
-				else {
-					GameObject[] budynek = GameObject.FindGameObjectsWithTag(id);
-					for (int k = 0; k < budynek.Length; k++) {
-						if (budynek[k].name.Substring(2, 1) != "B") {
-							((Dane)budynek[k].GetComponent(typeof(Dane))).pancerz += 12;
-						}
-					}
+			}
+		}
+		else {
+			GameObject[] budynek = GameObject.FindGameObjectsWithTag(id);
+			for (int k = 0; k < budynek.Length; k++) {
+				if (budynek[k].name.Substring(2, 1) != "B") {
+					((Dane)budynek[k].GetComponent(typeof(Dane))).pancerz += 12;
 				}
 			}
 		}

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the game through the example's own input lines and reads what it shows.</summary>
+public abstract class Rozgrywka
+{
+	protected Rozgrywka() : this("Gra") { }
+
+	protected Rozgrywka(string scena)
+	{
+		PlayerLoop.Reset();
+		StanPaska.spr = false;
+		Sceny.Zarejestruj();
+		PlayerLoop.Load(scena);
+	}
+
+	/// <summary>Runs the lines as the example reads them from standard input; returns what it printed.</summary>
+	protected static string Graj(string wejscie)
+	{
+		var wyjscie = new StringWriter();
+		foreach (string linia in wejscie.Split('\n')) Program.Polecenie(linia, wyjscie);
+		return wyjscie.ToString();
+	}
+
+	protected static string Ekran(string filtr) => Graj("screen " + filtr);
+
+	/// <summary>The screen position of a world point, as "X Y".</summary>
+	protected static string Na(Vector3 swiat)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(swiat);
+		return FormattableString.Invariant($"{p.x:0} {p.y:0}");
+	}
+
+	protected static void Zaznacz(Vector3 od, Vector3 @do) =>
+		Graj($"mouse {Na(od)}\npress 0\nframes 1\nmouse {Na(@do)}\nframes 1\nrelease 0\nframes 2");
+
+	protected static void Wyslij(Vector3 cel) => Graj($"mouse {Na(cel)}\npress 1\nframes 1\nrelease 1\nframes 1");
+
+	protected static GameObject[] Wszystkie(string tag, string rodzaj) =>
+		GameObject.FindGameObjectsWithTag(tag).Where(g => g.name.Substring(2, 1) == rodzaj).ToArray();
+
+	protected static T Komponent<T>(string sciezka) => GameObject.Find(sciezka).GetComponent<T>();
+
+	protected static string Tekst(string nazwa) => Komponent<UnityEngine.UI.Text>("CanvasSkalowanieStatic/" + nazwa).text;
+
+	protected static Panel Panel => Komponent<Panel>("Main Camera");
+
+	protected static void BezBledow() => Assert.Empty(PlayerLoop.Errors);
+
+	protected class Blisko : System.Collections.Generic.IEqualityComparer<float>
+	{
+		readonly float tolerancja;
+		public Blisko(float tolerancja) { this.tolerancja = tolerancja; }
+		public bool Equals(float a, float b) => Mathf.Abs(a - b) <= tolerancja;
+		public int GetHashCode(float a) => 0;
+	}
+}
