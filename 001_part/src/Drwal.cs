@@ -151,7 +151,8 @@ public class Drwal : MonoBehaviour {
 	
 		foreach(GameObject magazyn in surowce.posiadaneBudynkiSurowce){								// PRZELICZENIE POPRZECH DISTANCE MAGAZYNOW GRACZA
 			float analiza = Vector2.Distance(pozycja,magazyn.transform.position);					// ODLEGLOSC Z ALGORYTMU
-			if(analiza<odleglosc){																	// JEZELI JEST NAJBLIZSZYM MAGAZYNEM 
+			string id = magazyn.name.Substring(3,1);												// MAGAZYN (3) LUB BUDYNEK TEGO SUROWCA
+			if(analiza<odleglosc && (id=="3" || id==surowiec.ToString())){							// JEZELI JEST NAJBLIZSZYM MAGAZYNEM 
 				odleglosc = analiza;
 				miejsce = magazyn.transform.position;
 			}

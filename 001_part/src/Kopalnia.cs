@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// The mine is destroyed only when the gold has gone below zero and no worker is inside, so a
-/// worker still unloading always finishes first.
+/// The mine is destroyed only when less gold than one load (10) is left and no worker is inside,
+/// so a worker still unloading always finishes first.
 /// </summary>
 [System.Serializable]
 public class Kopalnia : MonoBehaviour {
@@ -40,7 +40,7 @@ public class Kopalnia : MonoBehaviour {
 		miejsce--;
 		zloto-=10;
 		robotnik.transform.Find("Surowce").GetComponent<Gurnik>().Wydobyto();
-		if(zloto<0 && miejsce==0)StartCoroutine(Zniszcz());
+		if(zloto<10 && miejsce==0)StartCoroutine(Zniszcz());
 	}
 
 	public IEnumerator Zniszcz(){

@@ -101,9 +101,9 @@ public class Surowce : MonoBehaviour
 
 		posiadaneBudynki.Add(budynek);
 
-		// A fourth name character of "3" marks resource buildings; names need at least four
-		// characters.
-		if (budynek.name.Substring(3,1) == "3") posiadaneBudynkiSurowce.Add(budynek);
+		// A fourth name character other than "0" marks the buildings that take in resources ("3"
+		// all, "2" lumber); names need at least four characters.
+		if (budynek.name.Substring(3,1) != "0") posiadaneBudynkiSurowce.Add(budynek);
 	}
 
 	public virtual void PosiadaneBudynki(GameObject budynek)
@@ -114,6 +114,6 @@ public class Surowce : MonoBehaviour
 		// Losing the last building ends the match, passing this object's name.
 		if (posiadaneBudynki.Count == 0) ((Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel))).ZakonczenieRozgrywki(name);
 
-		if (budynek.name.Substring(3,1) == "3") posiadaneBudynkiSurowce.Remove(budynek);
+		if (budynek.name.Substring(3,1) != "0") posiadaneBudynkiSurowce.Remove(budynek);
 	}
 }
