@@ -27,10 +27,7 @@ public class DrewnoZlotoBudowa : Rozgrywka
 	public void TartakBlizejNizRatuszPrzyjmujeDrewno()
 	{
 		Graj("wait 1");
-		var tartak = (GameObject)Object.Instantiate(Sceny.prefabrykaty["1B2N5Tartak"], new Vector3(2.5f, 13.5f, 0), Quaternion.identity);
-		tartak.name = "11B2N5Tartak";
-		tartak.tag = "1";
-		foreach (Behaviour b in new Behaviour[] { tartak.GetComponent<Dane>(), tartak.GetComponent<Budynek>(), tartak.GetComponent<CircleCollider2D>() }) b.enabled = true;
+		GameObject tartak = Postaw("1B2N5Tartak", new Vector3(2.5f, 13.5f, 0));
 		Zaznacz(robotnicyOd, robotnicyDo);
 		Wyslij(new Vector3(5, 13, 0));
 		bool doTartaku = false;
@@ -70,7 +67,8 @@ public class DrewnoZlotoBudowa : Rozgrywka
 		Graj("wait 1");
 		Zaznacz(new Vector3(10.8f, 7.8f, 0), new Vector3(11.2f, 8.2f, 0));
 		GameObject robotnik = Assert.Single(Panel.zaznaczoneJednostki);
-		Graj("mouse 427 60\npress 0\nframes 1\nrelease 0\nwait 0.2");
+		Przycisk(1);
+		Graj("wait 0.2");
 		Wyslij(new Vector3(9, 14, 0));
 		Graj("wait 4");
 		Assert.Equal("420", Tekst("Zloto"));
@@ -93,13 +91,16 @@ public class DrewnoZlotoBudowa : Rozgrywka
 	{
 		Graj("wait 1");
 		Zaznacz(new Vector3(10.8f, 7.8f, 0), new Vector3(11.2f, 8.2f, 0));
-		Graj("mouse 314 60\npress 0\nframes 1\nrelease 0\nframes 1");
+		Przycisk(0);
 		Assert.Equal("Not enough lumber!(50)", Tekst("Komunikat"));
 		Komponent<Surowce>("Surowce/1").surowiec[0] = 10;
-		Graj("wait 2.1\nmouse 427 60\npress 0\nframes 1\nrelease 0\nframes 1");
+		Graj("wait 2.1");
+		Przycisk(1);
 		Assert.Equal("Not enough gold!(70G)", Tekst("Komunikat"));
 		Komponent<Surowce>("Surowce/1").surowiec[0] = 500;
-		Graj("wait 2.1\nmouse 427 60\npress 0\nframes 1\nrelease 0\nwait 0.2");
+		Graj("wait 2.1");
+		Przycisk(1);
+		Graj("wait 0.2");
 		Wyslij(new Vector3(8, 9, 0));
 		Assert.Equal("Unavailable to build there!", Tekst("Komunikat"));
 		Graj("wait 2.1");

@@ -50,6 +50,22 @@ public abstract class Rozgrywka
 
 	protected static Panel Panel => Komponent<Panel>("Main Camera");
 
+	/// <summary>A finished building of the player, as Budowa leaves it: its parts switched on.</summary>
+	protected static GameObject Postaw(string prefabrykat, Vector3 pozycja, string wlasciciel = "1")
+	{
+		var g = (GameObject)UnityEngine.Object.Instantiate(Sceny.prefabrykaty[prefabrykat], pozycja, Quaternion.identity);
+		g.name = wlasciciel + g.name;
+		g.tag = wlasciciel;
+		foreach (Behaviour b in new Behaviour[] { g.GetComponent<Dane>(), g.GetComponent<Budynek>(), g.GetComponent<CircleCollider2D>(), g.GetComponent<Zdolnosc>() }) b.enabled = true;
+		return g;
+	}
+
+	/// <summary>Clicks the bottom bar's button (slot) i of the open window.</summary>
+	protected static void Przycisk(int i) =>
+		Graj(FormattableString.Invariant($"mouse {1280 * (0.245f + 0.089f * i):0} 60\npress 0\nframes 1\nrelease 0\nframes 1"));
+
+	protected static Surowce Gracz => Komponent<Surowce>("Surowce/1");
+
 	protected static void BezBledow() => Assert.Empty(PlayerLoop.Errors);
 
 	protected class Blisko : System.Collections.Generic.IEqualityComparer<float>
