@@ -60,6 +60,17 @@ public abstract class Rozgrywka
 		return g;
 	}
 
+	/// <summary>A unit as Budynek.Szkolenie brings it out: named and tagged for its owner, with a Cel.</summary>
+	protected static GameObject Jednostka(string prefabrykat, Vector3 pozycja, string wlasciciel, int kolejkaWartosc = 1)
+	{
+		var g = (GameObject)UnityEngine.Object.Instantiate(Sceny.prefabrykaty[prefabrykat], pozycja, Quaternion.identity);
+		g.name = wlasciciel + g.name;
+		g.tag = wlasciciel;
+		g.transform.Find("ZnajdzCel").GetComponent<ZnajdzCel>().cel = ((GameObject)UnityEngine.Object.Instantiate(global::Panel.cel, pozycja, Quaternion.identity)).transform;
+		if (wlasciciel != "1") g.GetComponent<Dane>().kolejkaWartosc = kolejkaWartosc;
+		return g;
+	}
+
 	/// <summary>Clicks the bottom bar's button (slot) i of the open window.</summary>
 	protected static void Przycisk(int i) =>
 		Graj(FormattableString.Invariant($"mouse {1280 * (0.245f + 0.089f * i):0} 60\npress 0\nframes 1\nrelease 0\nframes 1"));
