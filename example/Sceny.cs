@@ -289,7 +289,10 @@ public static class Sceny
 		GameObject dekoracja = Obiekt("0Dekoracja", mapa.transform, new Vector3(20, 15, 0));
 		dekoracja.isStatic = true;
 		Model(dekoracja).isStatic = true;
-		foreach (var (x, y) in new[] { (4, 13), (5, 13), (6, 13), (4, 14), (5, 14), (6, 14), (4, 15), (5, 15), (34, 16), (35, 16), (36, 16), (34, 15), (35, 15), (36, 15), (35, 14), (36, 14) })
+		var drzewa = new List<(int, int)>();
+		for (int x = 3; x < 7; x++) for (int y = 13; y < 19; y++) drzewa.Add((x, y));
+		for (int x = 34; x < 38; x++) for (int y = 12; y < 18; y++) drzewa.Add((x, y));
+		foreach (var (x, y) in drzewa)
 		{
 			GameObject drzewo = Obiekt("Drzewo", mapa.transform, new Vector3(x, y, 0), "Drzewo", 13);
 			Dodaj<Drzewo>(drzewo);
@@ -299,7 +302,7 @@ public static class Sceny
 		foreach (Vector3 p in new[] { new Vector3(15, 12, 0), new Vector3(25, 18, 0) })
 		{
 			GameObject kopalnia = Obiekt("Kopalnia", mapa.transform, p, "Kopalnia", 13);
-			Dodaj<Kopalnia>(kopalnia).zloto = 1000;
+			Dodaj<Kopalnia>(kopalnia).zloto = 3000;
 			Prostokat(kopalnia, new Vector2(3, 3));
 			Dodaj<Obracanie>(Model(kopalnia)).sila = 2;
 		}
