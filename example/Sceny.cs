@@ -429,7 +429,7 @@ public static class Sceny
 	static void Edytor()
 	{
 		Schowek();
-		GameObject pole = Prefabrykat(Obiekt("Pole", tag: "Neutralne"));
+		GameObject pole = Prefabrykat(Obiekt("PoleBudowy", tag: "Neutralne"));
 		Dodaj<Renderer>(pole);
 		GameObject trawa = Prefabrykat(Obiekt("Trawa", tag: "Neutralne"));
 		Dodaj<Renderer>(trawa);
