@@ -55,7 +55,7 @@ public class Budynek : MonoBehaviour
         // For a town hall belonging to another player, the position is passed to that player's SI
         // as the new building spot.
         if (tag != "1" && name.Substring(9) == "Ratusz(Clone)")
-            ((SI)GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag).GetComponent(typeof(SI))).ZmianaMiejscaBudowy(transform.position);
+            ((SI)GameObject.FindGameObjectWithTag("MainCamera").transform.Find(tag).GetComponent(typeof(SI))).ZmianaMiejscaBudowy(transform.position);
         yield return new WaitForEndOfFrame();
         // The layer change and the registration with resources happen only after the second frame
         // wait.
