@@ -133,7 +133,7 @@ namespace UnityEngine
 	{
 		[SerializeField] float glosnosc = 1;
 		public float volume { get => glosnosc; set => glosnosc = value; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		/// <summary>No sound is played here.</summary>
+		public void Play() { }
 	}
 }
