@@ -310,10 +310,7 @@ public static class Sceny
 		// Gracz i komputer: ratusz i trzech robotnikow; komputer przed obiektem Surowce/2.
 		foreach (var (wlasciciel, ratusz, robotnicy) in new[] { ("1", ratuszGracza, 11f), ("2", ratuszKomputera, 29f) })
 		{
-			GameObject r = Stworz(budynki[0], wlasciciel, ratusz);
-			r.name = wlasciciel + "1B3P9Ratusz";
-			foreach (Behaviour b in new Behaviour[] { r.GetComponent<Dane>(), r.GetComponent<Budynek>(), r.GetComponent<CircleCollider2D>(), r.GetComponent<Zdolnosc>() })
-				b.enabled = true;
+			Postawiony(budynki[0], wlasciciel, ratusz).name = wlasciciel + "1B3P9Ratusz";
 			for (int i = 0; i < 3; i++)
 				Stworz(robotnik, wlasciciel, new Vector3(robotnicy, ratusz.y - 1 + i, 0)).name = wlasciciel + "1R3P3Robotnik";
 		}
@@ -330,6 +327,16 @@ public static class Sceny
 	{
 		var g = (GameObject)UnityEngine.Object.Instantiate(prefabrykat, pozycja, Quaternion.identity);
 		g.tag = wlasciciel;
+		return g;
+	}
+
+	/// <summary>A finished building of the owner, as Budowa leaves it: its parts switched on.</summary>
+	public static GameObject Postawiony(GameObject prefabrykat, string wlasciciel, Vector3 pozycja)
+	{
+		GameObject g = Stworz(prefabrykat, wlasciciel, pozycja);
+		g.name = wlasciciel + g.name;
+		foreach (Behaviour b in new Behaviour[] { g.GetComponent<Dane>(), g.GetComponent<Budynek>(), g.GetComponent<CircleCollider2D>(), g.GetComponent<Zdolnosc>() })
+			b.enabled = true;
 		return g;
 	}
 

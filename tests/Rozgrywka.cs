@@ -50,15 +50,8 @@ public abstract class Rozgrywka
 
 	protected static Panel Panel => Komponent<Panel>("Main Camera");
 
-	/// <summary>A finished building of the player, as Budowa leaves it: its parts switched on.</summary>
-	protected static GameObject Postaw(string prefabrykat, Vector3 pozycja, string wlasciciel = "1")
-	{
-		var g = (GameObject)UnityEngine.Object.Instantiate(Sceny.prefabrykaty[prefabrykat], pozycja, Quaternion.identity);
-		g.name = wlasciciel + g.name;
-		g.tag = wlasciciel;
-		foreach (Behaviour b in new Behaviour[] { g.GetComponent<Dane>(), g.GetComponent<Budynek>(), g.GetComponent<CircleCollider2D>(), g.GetComponent<Zdolnosc>() }) b.enabled = true;
-		return g;
-	}
+	protected static GameObject Postaw(string prefabrykat, Vector3 pozycja, string wlasciciel = "1") =>
+		Sceny.Postawiony(Sceny.prefabrykaty[prefabrykat], wlasciciel, pozycja);
 
 	/// <summary>A unit as Budynek.Szkolenie brings it out: named and tagged for its owner, with a Cel.</summary>
 	protected static GameObject Jednostka(string prefabrykat, Vector3 pozycja, string wlasciciel, int kolejkaWartosc = 1)
