@@ -13,8 +13,10 @@ public class DrewnoZlotoBudowa : Rozgrywka
 	{
 		Graj("wait 1");
 		Zaznacz(robotnicyOd, robotnicyDo);
-		Wyslij(new Vector3(5, 13, 0));
+		Wyslij(new Vector3(5, 14, 0));
 		Graj("wait 30");
+		// Passing the town hall on the way, empty-handed, hands nothing in and sends nobody off.
+		Assert.All(Panel.zaznaczoneJednostki, r => Assert.True(r.transform.position.x > 2, r.transform.position.ToString()));
 		int drewno = int.Parse(Tekst("Drewno"));
 		Assert.True(drewno >= 350 && (drewno - 150) % 50 == 0, drewno.ToString());
 		Transform pien = GameObject.Find("Pien(Clone)").transform;
@@ -69,20 +71,21 @@ public class DrewnoZlotoBudowa : Rozgrywka
 		GameObject robotnik = Assert.Single(Panel.zaznaczoneJednostki);
 		Przycisk(1);
 		Graj("wait 0.2");
-		Wyslij(new Vector3(9, 14, 0));
-		Graj("wait 4");
+		// Eight tiles away: Siatka takes eight frames to lay the path.
+		Wyslij(new Vector3(9, 16, 0));
+		Graj("wait 5");
 		Assert.Equal("420", Tekst("Zloto"));
 		Assert.Equal("120", Tekst("Drewno"));
 		Assert.False(robotnik.activeSelf);
 		Assert.NotNull(GameObject.Find("11B0N5Budowa(Clone)"));
 		Graj("wait 20");
 		GameObject farma = GameObject.Find("11B0N4Farma(Clone)");
-		Assert.True(new Vector3(8.5f, 13.5f, 0) == farma.transform.position);
+		Assert.True(new Vector3(8.5f, 15.5f, 0) == farma.transform.position);
 		Assert.Contains(farma, Komponent<Surowce>("Surowce/1").posiadaneBudynki);
 		Assert.NotNull(farma.GetComponent<Budynek>().znacznik);
 		Assert.Equal("5/18", Tekst("Zywnosc"));
 		Assert.True(robotnik.activeSelf);
-		Assert.False(Siatka.Spr(new Vector3(9, 14, 0), 2));
+		Assert.False(Siatka.Spr(new Vector3(9, 16, 0), 2));
 		BezBledow();
 	}
 

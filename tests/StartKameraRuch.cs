@@ -37,7 +37,8 @@ public class StartKameraRuch : Rozgrywka
 	[Fact]
 	public void RamkaZaznaczaRobotnikowIOtwieraOknoBudowy()
 	{
-		Graj("wait 1");
+		// The camera looks away and back: each worker is in its list once.
+		Graj("wait 1\naxis Horizontal 1\nwait 2\naxis Horizontal -1\nwait 2\naxis Horizontal 0");
 		Zaznacz(robotnicyOd, robotnicyDo);
 		Assert.Equal(3, Panel.zaznaczoneJednostki.Count);
 		Assert.NotNull(GameObject.Find("CanvasSkalowanieStatic/BudowaBudynkow(Clone)"));

@@ -69,15 +69,22 @@ public class SzkolenieUlepszenia : Rozgrywka
 		Postaw("1B0P5Kuznia", kuznia);
 		Graj("frames 3");
 		Wybierz(kuznia);
-		Transform okno = GameObject.Find("CanvasSkalowanieStatic/UlepszeniaKuznia(Clone)").transform;
 		Przycisk(0);
 		Przycisk(0);
 		Assert.Equal("Wait!", Tekst("Komunikat"));
 		Assert.Equal("400", Tekst("Zloto"));
-		Graj("wait 10.5");
+		// The level ends while a worker walks to its building site.
+		Graj("wait 7");
+		Zaznacz(new Vector3(10.8f, 7.8f, 0), new Vector3(11.2f, 8.2f, 0));
+		Przycisk(1);
+		Graj("wait 0.2");
+		Wyslij(new Vector3(9, 16, 0));
+		Graj("wait 3.5");
 		GameObject robotnik = GameObject.Find("11R3P3Robotnik");
 		Assert.Equal(5.5f, robotnik.GetComponent<AI>().staty[0], 3);
 		Assert.Equal(0, robotnik.GetComponent<Dane>().pancerz);
+		Wybierz(kuznia);
+		Transform okno = GameObject.Find("CanvasSkalowanieStatic/UlepszeniaKuznia(Clone)").transform;
 		Assert.False(okno.GetChild(0).GetComponent<Image>().enabled);
 		Assert.True(okno.GetChild(1).GetComponent<Image>().enabled);
 		Przycisk(1);
@@ -85,13 +92,16 @@ public class SzkolenieUlepszenia : Rozgrywka
 		Assert.Equal(12, robotnik.GetComponent<Dane>().pancerz);
 		Assert.Equal(5.5f, robotnik.GetComponent<AI>().staty[0], 3);
 		Assert.True(okno.GetChild(4).GetComponent<Image>().enabled);
-		Komponent<Budynek>("11B3P9Ratusz").RozpocznijSzkolenie(Vector3.zero);
+		Wybierz(Sceny.ratuszGracza);
+		Przycisk(0);
 		Graj("wait 10.5");
 		GameObject nowy = GameObject.Find("11R3P3Robotnik(Clone)");
 		Assert.Equal(5.5f, nowy.GetComponent<AI>().staty[0], 3);
 		Assert.Equal(12, nowy.GetComponent<Dane>().pancerz);
 		Gracz.stanRozbudowy[3] = 2;
-		Gracz.surowiec[1] = 500;
+		Gracz.surowiec[0] = Gracz.surowiec[1] = 500;
+		Wybierz(kuznia);
+		okno = GameObject.Find("CanvasSkalowanieStatic/UlepszeniaKuznia(Clone)").transform;
 		Przycisk(0);
 		Graj("wait 21");
 		Assert.Equal(3, Gracz.stanRozbudowy[3]);
@@ -102,13 +112,14 @@ public class SzkolenieUlepszenia : Rozgrywka
 	[Fact]
 	public void RatuszStajeSieTwierdzaOdblokowujacaKoszary()
 	{
+		// The town hall is the player's only building.
 		Graj("wait 1");
-		Postaw("1B0N4Farma", new Vector3(14.5f, 5.5f, 0));
 		Gracz.surowiec[1] = 400;
 		Wybierz(Sceny.ratuszGracza);
 		Przycisk(0);
 		Przycisk(1);
 		Assert.Equal("Wait", Tekst("Komunikat"));
+		Assert.Equal(new[] { 450, 400 }, Gracz.surowiec);
 		Graj("wait 11");
 		Gracz.surowiec[0] = 500;
 		Gracz.surowiec[1] = 400;
@@ -124,8 +135,8 @@ public class SzkolenieUlepszenia : Rozgrywka
 		Assert.Null(GameObject.Find("11B3N9Ratusz"));
 		Assert.Null(GameObject.Find("Rusztowanie(Clone)"));
 		Assert.Equal(1, Gracz.stanRozbudowy[0]);
-		Assert.Contains(twierdza, Gracz.posiadaneBudynki);
-		Assert.Equal(2, Gracz.posiadaneBudynki.Count);
+		Assert.Equal(twierdza, Assert.Single(Gracz.posiadaneBudynki));
+		Assert.Null(GameObject.Find("CanvasSkalowanieStatic/Napis"));
 		Postaw("1B0P5Koszary", koszary);
 		Graj("frames 3");
 		Wybierz(koszary);

@@ -125,8 +125,6 @@ public class BudowaBudynkow:MonoBehaviour {
 	//następnie zaczyna budowę i na sam koniec zajmuje pola siatki
 	public virtual IEnumerator Droga(GameObject obiekt, Vector2 pozycja, int q) {
 		//ustawienie stanu panelu myszki
-		tag = "1";
-		name = "1";
 		stop = true;
 		Siatka siatka = kamera.GetComponent<Siatka>();
 		Panel panel = kamera.GetComponent<Panel>();
@@ -143,7 +141,10 @@ public class BudowaBudynkow:MonoBehaviour {
 			Destroy(transform.GetChild(i).gameObject);
 		GetComponent<Image>().enabled = false;    //usuwa tło
 		
-		// Waits until the unit stops moving, polling every tenth of a second.
+		// Siatka lays the path one tile a frame: waits until the unit has set off (unless it already
+		// stands at the spot), then until it stops, polling every tenth of a second.
+		while (!ai.ruch && Vector2.Distance(obiekt.transform.position, pozycja) >= 2)
+			yield return new WaitForSeconds(0.1f);
 		while (ai.ruch)
 			yield return new WaitForSeconds(0.1f);
 		

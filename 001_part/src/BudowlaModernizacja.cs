@@ -56,8 +56,11 @@ public class BudowlaModernizacja:MonoBehaviour {
 		}
 		if(obiekt.GetComponent<WartoscSurowca>())
 			obiekt.GetComponent<WartoscSurowca>().enabled = true;
-		GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag).GetComponent<Surowce>().PosiadaneBudynki(gameObject);   //aktualizacja dodanego budynku
-		// The old building is removed only after the upgraded one is registered.
+		Surowce surowce = GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag).GetComponent<Surowce>();
+		// The old building is removed only after the upgraded one is registered (Budynek.Start).
+		while(!surowce.posiadaneBudynki.Contains(obiekt))
+			yield return null;
+		surowce.PosiadaneBudynki(gameObject);   //aktualizacja dodanego budynku
 		Destroy(gameObject);
 	}
 	

@@ -44,7 +44,8 @@ public class Drwal : MonoBehaviour {
 			
 		// Building names carry a type marker at index 2 and a one-digit id at index 3; shorter
 		// names throw here.
-		if(!blokada && surowiec!=0 && other.tag==transform.parent.tag && other.name.Substring(2,1)=="B"){	// WEJSCIE W BAZE
+		// Only a load carried home is handed in: the gold, or a full load of wood.
+		if(!blokada && surowiec!=0 && zebrane>0 && (surowiec==1 || zebrane>=zebraneLimit) && other.tag==transform.parent.tag && other.name.Substring(2,1)=="B"){	// WEJSCIE W BAZE
 			int id = int.Parse(other.name.Substring(3,1));										// IDENTYFIKACJA BUDYNKU
 			// Id 3 is accepted as a drop point for any resource, otherwise the id must equal the
 			// resource being gathered.

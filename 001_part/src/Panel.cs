@@ -111,7 +111,7 @@ public class Panel : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D other) {
-		if (other.tag == "1") {
+		if (other.tag == "1" && !jednostkiLista.Contains(other.gameObject)) {
 			jednostkiLista.Add(other.gameObject);
 		}
 	}

@@ -181,9 +181,13 @@ public class SzkolenieJednostek : MonoBehaviour
 			{
 				if (!(surowce.zywnoscMaksymalna < surowce.zywnosc + this.koszt[q].z))
 				{
-					surowce.StanSurowca(0, (int)-this.koszt[q].x);
-					surowce.StanSurowca(1, (int)-this.koszt[q].y);
-					surowce.StanZywnosc((int)this.koszt[q].z);
+					// An upgrade that has to wait for the queue takes nothing.
+					if (!this.rodzajPola[q] || ((Budynek)Panel.wlasciciel.GetComponent(typeof(Budynek))).kolejka.Count == 0)
+					{
+						surowce.StanSurowca(0, (int)-this.koszt[q].x);
+						surowce.StanSurowca(1, (int)-this.koszt[q].y);
+						surowce.StanZywnosc((int)this.koszt[q].z);
+					}
 					if (!this.rodzajPola[q])
 					{
 						if (!(bool)this.teksty[q])
