@@ -299,10 +299,11 @@ public static class Sceny
 			Prostokat(drzewo, new Vector2(1, 1));
 			Model(drzewo);
 		}
-		foreach (Vector3 p in new[] { new Vector3(15, 12, 0), new Vector3(25, 18, 0) })
+		// A mine near each base, and a small one by the player's town hall that runs dry in a minute.
+		foreach (var (p, zloto) in new[] { (new Vector3(15, 12, 0), 3000), (new Vector3(25, 18, 0), 3000), (new Vector3(14, 8, 0), 200) })
 		{
 			GameObject kopalnia = Obiekt("Kopalnia", mapa.transform, p, "Kopalnia", 13);
-			Dodaj<Kopalnia>(kopalnia).zloto = 3000;
+			Dodaj<Kopalnia>(kopalnia).zloto = zloto;
 			Prostokat(kopalnia, new Vector2(3, 3));
 			Dodaj<Obracanie>(Model(kopalnia)).sila = 2;
 		}
