@@ -47,19 +47,20 @@ public class DrewnoZlotoBudowa : Rozgrywka
 	public void RobotnicyWydobywajaZlotoAzKopalniaZniknie()
 	{
 		Graj("wait 1");
-		Kopalnia kopalnia = GameObject.Find("Mapa/Kopalnia").GetComponent<Kopalnia>();
-		kopalnia.zloto = 30;
+		Kopalnia kopalnia = GameObject.FindGameObjectsWithTag("Kopalnia").Select(k => k.GetComponent<Kopalnia>()).Single(k => k.zloto == 200);
 		Vector3 miejsce = kopalnia.transform.position;
 		Assert.True(Siatka.KonkretnaPozycja(miejsce));
 		Zaznacz(robotnicyOd, robotnicyDo);
 		Wyslij(miejsce);
-		Graj("wait 3");
+		Graj("wait 1.5");
 		Assert.Contains(Panel.zaznaczoneJednostki, r => !r.activeSelf);
 		Graj("wait 30");
-		Assert.Equal("530", Tekst("Zloto"));
+		Assert.Equal("700", Tekst("Zloto"));
 		Assert.False(kopalnia);
 		Assert.False(Siatka.KonkretnaPozycja(miejsce));
-		Assert.All(Panel.zaznaczoneJednostki, r => Assert.True(r.activeSelf));
+		// Back out of the mine, each miner's marker follows it again.
+		MiniMapa mapa = Komponent<MiniMapa>("Main Camera");
+		Assert.All(Panel.zaznaczoneJednostki, r => Assert.True(r.activeSelf && Vector2.Distance(mapa.Odswiez(r.transform.position), r.GetComponent<AI>().znacznik.localPosition) < 3));
 		BezBledow();
 	}
 

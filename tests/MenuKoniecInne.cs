@@ -11,8 +11,15 @@ public class MenuKoniecInne : Rozgrywka
 	[Fact]
 	public void PauzaPoziomCienieNowaGraIWyjscie()
 	{
-		Graj("wait 1\nkey Escape\nframes 1");
+		// Units walking when the game is paused stand still until it resumes.
+		Graj("wait 1");
+		Zaznacz(new Vector3(10.5f, 7.5f, 0), new Vector3(11.5f, 10.5f, 0));
+		Wyslij(new Vector3(5, 8.5f, 0));
+		Graj("wait 0.5\nkey Escape\nframes 1");
 		Assert.Equal(0, Time.timeScale);
+		Vector3[] pozycje = Panel.zaznaczoneJednostki.ConvertAll(r => r.transform.position).ToArray();
+		Graj("wait 1");
+		Assert.Equal(pozycje, Panel.zaznaczoneJednostki.ConvertAll(r => r.transform.position).ToArray());
 		Assert.Equal("DIFFICULITY: MEDIUM", Menu(1));
 		var poziomy = new List<string>();
 		var mnozniki = new List<float>();

@@ -31,6 +31,14 @@ public class WidokMapaMgla : Rozgrywka
 		Graj("frames 3");
 		Assert.Equal(14, cube.layer);
 		Assert.False(znacznik);
+		// An observer that dies while it sees the enemy gives its sighting back.
+		zwiadowca.transform.position = new Vector3(31, 18, 0);
+		Graj("frames 3");
+		Assert.Equal(0, cube.layer);
+		zwiadowca.GetComponent<Dane>().Zaatakowano(1000);
+		Graj("frames 3");
+		Assert.Equal(14, cube.layer);
+		Assert.False(wrog.GetComponent<AI>().znacznik);
 	}
 
 	[Fact]
@@ -68,9 +76,18 @@ public class WidokMapaMgla : Rozgrywka
 	[Fact]
 	public void PrzyciskPaskowPokazujeIChowaPaskiKtoreKurczaSieICzerwienieja()
 	{
-		Graj("wait 1\nbutton Paski\nframes 1");
+		Graj("wait 1");
+		// A shell has no Dane nor Dostrzezony: the button passes over it.
+		var kamien = (GameObject)Object.Instantiate(Sceny.prefabrykaty["Kamien"], new Vector3(28, 16, 0), Quaternion.identity);
+		kamien.tag = "2";
+		Graj("button Paski\nframes 1");
+		Assert.True(StanPaska.spr);
 		Transform swiat = GameObject.Find("CanvasSwiat").transform;
 		Assert.Equal(4, swiat.childCount - 1);
+		// A computer's unit that nobody sees gets no bar.
+		GameObject wrog = Jednostka("1J0N30Miecznik", new Vector3(28, 16, 0), "2");
+		Graj("frames 2");
+		Assert.Null(wrog.GetComponent<Dane>().pasekZdrowia);
 		Dane robotnik = Komponent<Dane>("11R3P3Robotnik");
 		robotnik.Zaatakowano(45);
 		Graj("frames 1");
@@ -80,5 +97,6 @@ public class WidokMapaMgla : Rozgrywka
 		Graj("button Paski\nframes 1");
 		Assert.Equal(0, swiat.childCount - 1);
 		Assert.False(StanPaska.spr);
+		BezBledow();
 	}
 }

@@ -61,8 +61,9 @@ if (cel && ruch) {
 Obrot(cel.position);
 // Movement pauses while an attack is in progress, except against "Neutralne" targets.
 if (!nastepnyAtak || cel.tag=="Neutralne") {
-// staty[2] is the distance per frame, so speed depends on frame rate.
-GetComponent<Rigidbody2D>().position = Vector2.MoveTowards(transform.position, cel.position, staty[2]);
+// staty[2] is the distance per frame, so speed depends on frame rate; it is scaled by timeScale, so
+// walking stops while time stands (pause, end of game).
+GetComponent<Rigidbody2D>().position = Vector2.MoveTowards(transform.position, cel.position, staty[2] * Time.timeScale);
 // spr keeps only one SprAtak coroutine running at a time.
 if (atak && !spr) {StartCoroutine(SprAtak());}
 }

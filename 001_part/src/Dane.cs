@@ -24,7 +24,8 @@ public class Dane : MonoBehaviour
 	public virtual void Start()
 	{
 		maksymalneZdrowie = (int)zdrowie;
-		if (StanPaska.spr)
+		// As StanPaska.Wlacz: the player's own get a bar at once, others when seen (Dostrzezony).
+		if (StanPaska.spr && ((Object)this).name.Substring(0, 1) == "1")
 		{
 			((Dane)((Component)this).GetComponent(typeof(Dane))).PokazStatus((Panel)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
 		}

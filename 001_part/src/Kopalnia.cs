@@ -35,6 +35,8 @@ public class Kopalnia : MonoBehaviour {
 		miejsce++;
 		yield return new WaitForSeconds(2);
 		robotnik.SetActive(true);
+		// Hiding ended the player's marker routine; it starts again, as Budowa does for a builder.
+		if(robotnik.name.Substring(0,1)=="1")robotnik.GetComponent<AI>().MapkaWznow();
 		// The status bar is shown again only if it was visible before the worker went in.
 		if(test && StanPaska.spr)robotnik.GetComponent<Dane>().PokazStatus(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Panel>());
 		miejsce--;

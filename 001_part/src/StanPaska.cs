@@ -33,8 +33,10 @@ public class StanPaska : MonoBehaviour
 			{
 
 				// Objects whose name starts with "1" always get a bar; others only when ilosc is
-				// at least 1.
-				if (objs[j].name.Substring(0,1) != "1" && ((Dostrzezony)objs[j].GetComponent(typeof(Dostrzezony))).ilosc < 1)
+				// at least 1. Objects without Dane (shells) or Dostrzezony (a building still on its
+				// site) are passed over.
+				Dostrzezony dostrzezony = (Dostrzezony)objs[j].GetComponent(typeof(Dostrzezony));
+				if (!objs[j].GetComponent(typeof(Dane)) || objs[j].name.Substring(0,1) != "1" && (!dostrzezony || dostrzezony.ilosc < 1))
 				{
 
 					continue;
@@ -63,7 +65,9 @@ public class StanPaska : MonoBehaviour
 			for (int x = objs.Length; j < x; j++)
 			{
 
-				if (((Dane)objs[j].GetComponent(typeof(Dane))).pasekZdrowia) Destroy(((Dane)objs[j].GetComponent(typeof(Dane))).pasekZdrowia.rectTransform.gameObject);
+				Dane dane = (Dane)objs[j].GetComponent(typeof(Dane));
+
+				if (dane && dane.pasekZdrowia) Destroy(((Dane)objs[j].GetComponent(typeof(Dane))).pasekZdrowia.rectTransform.gameObject);
 			}
 		}
 

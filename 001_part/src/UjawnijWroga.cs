@@ -8,6 +8,8 @@ using UnityScript.Lang;
 [System.Serializable]
 public class UjawnijWroga : MonoBehaviour
 {
+	private List<Dostrzezony> widziani = new List<Dostrzezony>();
+
 	/// <summary>
 	/// After a one-second delay, only units whose parent name starts with "1" enable their sight
 	/// trigger.
@@ -24,10 +26,11 @@ public class UjawnijWroga : MonoBehaviour
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
 		// Sighting counts are raised on enter and lowered on exit, so each enter must be matched
-		// by an exit.
+		// by an exit, or by OnDisable when this observer is hidden or destroyed.
 		if (other.name.Substring(0, 1) != "1")
 		{
 			((Dostrzezony)other.GetComponent(typeof(Dostrzezony))).Dodaj();
+			widziani.Add((Dostrzezony)other.GetComponent(typeof(Dostrzezony)));
 		}
 	}
 
@@ -36,7 +39,23 @@ public class UjawnijWroga : MonoBehaviour
 		if (other.name.Substring(0, 1) != "1")
 		{
 			((Dostrzezony)other.GetComponent(typeof(Dostrzezony))).Odejmij();
+			widziani.Remove((Dostrzezony)other.GetComponent(typeof(Dostrzezony)));
 		}
+	}
+
+	/// <summary>
+	/// A hidden or destroyed observer sends no exit, so it gives back each sighting it counted.
+	/// </summary>
+	public virtual void OnDisable()
+	{
+		foreach (Dostrzezony dostrzezony in widziani)
+		{
+			if ((bool)dostrzezony)
+			{
+				dostrzezony.Odejmij();
+			}
+		}
+		widziani.Clear();
 	}
 
 	public virtual void Main()
