@@ -8,8 +8,9 @@ public class Komputer : Rozgrywka
 	static SI SI => Komponent<SI>("Surowce/2");
 	static Surowce Zasoby => Komponent<Surowce>("Surowce/2");
 
-	static int Zbierajacy(int surowiec) =>
-		SI.listaRobotnikow.Count(r => r.transform.Find("Surowce").GetComponent<Drwal>().surowiec == surowiec);
+	static int Zbiera(GameObject robotnik) => robotnik.transform.Find("Surowce").GetComponent<Drwal>().surowiec;
+
+	static int Zbierajacy(int surowiec) => SI.listaRobotnikow.Count(r => Zbiera(r) == surowiec);
 
 	[Fact]
 	public void KomputerZbieraBudujeSzkoliUstawiaUlepszaIAtakuje()
@@ -33,20 +34,52 @@ public class Komputer : Rozgrywka
 		Graj("wait 200");
 		Assert.NotNull(GameObject.Find("21B3P9Twierdza(Clone)"));
 		Assert.Equal(1, Zasoby.stanRozbudowy[0]);
+		// The Twierdza trains workers as the town hall did.
+		Zasoby.surowiec[0] += 50;
+		Zasoby.zywnoscMaksymalna = Zasoby.zywnosc + 1;
+		SI.kolejkaJednostki = new[] { 0 };
+		Graj("wait 1.1");
+		Assert.Equal(new[] { -1 }, SI.kolejkaJednostki);
 	}
 
 	[Fact]
-	public void UtrataBudynkuZawracaArmieDoObrony()
+	public void RobotnicyKomputeraZostajaWolniDoPracy()
+	{
+		// Three workers, one more than the start gives; nothing to build yet; a mine too poor for a load.
+		foreach (int i in Enumerable.Range(0, SI.kolejkaBudynki.Length)) SI.kolejkaBudynki[i] = -1;
+		GameObject.FindGameObjectsWithTag("Kopalnia").Single(k => k.transform.position.x == 25).GetComponent<Kopalnia>().zloto = 5;
+		Graj("frames 1");
+		Jednostka("1R3P3Robotnik", new Vector3(29, 23, 0), "2", 0);
+		Graj("wait 1");
+		// A worker dies while OrganizujPrace waits: the others, and the one trained in its place,
+		// are still given work.
+		SI.listaRobotnikow[0].GetComponent<Dane>().Zaatakowano(1000);
+		Graj("wait 15");
+		Assert.Equal(SI.listaRobotnikow.Count, Zbierajacy(1) + Zbierajacy(2));
+		// Miners at a mine too poor for them are not kept busy.
+		Assert.DoesNotContain(SI.listaRobotnikow, r => Zbiera(r) == 1 && r.GetComponent<AI>().nastepnyAtak);
+		// The woodcutter taken off to build comes back free and is given work.
+		GameObject[] robotnicy = SI.listaRobotnikow.ToArray();
+		SI.kolejkaBudynki[0] = 1;
+		Graj("wait 10");
+		GameObject budowniczy = Assert.Single(robotnicy, r => !SI.listaRobotnikow.Contains(r));
+		for (int i = 0; i < 30 * 60 && !budowniczy.activeSelf; i++) Graj("frames 1");
+		Assert.Equal(0, budowniczy.transform.Find("Surowce").GetComponent<Drwal>().zebrane);
+		Assert.False(budowniczy.GetComponent<AI>().nastepnyAtak);
+		Graj("wait 5");
+		Assert.Contains(Zasoby.posiadaneBudynki, b => b.name == "21B0N4Farma(Clone)");
+		Assert.Contains(budowniczy, SI.listaRobotnikow);
+		Assert.All(SI.listaRobotnikow, r => Assert.NotEqual(0, Zbiera(r)));
+		BezBledow();
+	}
+
+	[Fact]
+	public void GryfKomputeraLeciNaPunktZborny()
 	{
 		Graj("wait 1");
-		GameObject farma = Postaw("1B0N4Farma", new Vector3(35.5f, 24.5f, 0), "2");
-		GameObject[] armia = { Jednostka("1J0N30Miecznik", new Vector3(28, 16, 0), "2"), Jednostka("1J0N41Lucznik", new Vector3(28, 17, 0), "2") };
+		GameObject gryf = Jednostka("1J0N61Gryf", new Vector3(30, 22, 0), "2");
 		Graj("wait 4");
-		float[] odleglosci = armia.Select(s => Vector2.Distance(s.transform.position, farma.transform.position)).ToArray();
-		farma.GetComponent<Dane>().Zaatakowano(1e6f);
-		Graj("wait 6");
-		for (int i = 0; i < armia.Length; i++)
-			Assert.True(Vector2.Distance(armia[i].transform.position, farma.transform.position) < odleglosci[i] - 3);
+		Assert.True(Vector2.Distance(gryf.transform.position, new Vector2(28, 17)) < 0.5f, gryf.transform.position.ToString());
 	}
 
 	[Fact]

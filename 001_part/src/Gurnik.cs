@@ -36,11 +36,11 @@ public class Gurnik : MonoBehaviour
 
     public virtual IEnumerator Wydobywanie(Kopalnia kopalnia)
     {
-        drwal.ai.nastepnyAtak = true;
         // The mine needs at least 10 gold beyond what its taken slots claim. For example, zloto 35
-        // with miejsce 3 leaves 5, so the worker gives up.
+        // with miejsce 3 leaves 5, so the worker gives up and stays free for other work.
         if (kopalnia.zloto - (kopalnia.miejsce * 10) < 10)
             yield break;
+        drwal.ai.nastepnyAtak = true;
         // Polls every 0.1 s until fewer than 3 slots are taken.
         while (true)
         {

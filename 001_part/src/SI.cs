@@ -353,7 +353,8 @@ public class SI : MonoBehaviour
 			{
 				robotnicyDrzewo--;
 				surowce.StanSurowca(1, drwal.zebrane);
-				drwal.surowiec = 0;
+				// Leaves its tree too, so its chopping routine ends.
+				StartCoroutine(drwal.ZmianaZloza(0));
 				drwal.zebrane = 0;
 			}
 			siatka.Ustaw(pozycja, robotnik);
@@ -471,8 +472,9 @@ public class SI : MonoBehaviour
 			List<Budynek> lista = new List<Budynek>();
 			foreach (GameObject obiekt in surowce.posiadaneBudynki)
 			{
-				// Characters 6 to 11 of the name hold the building type.
-				if (obiekt.name.Substring(6, 6) == nazwa)
+				// Characters 6 to 11 of the name hold the building type; a Twierdza trains workers as
+				// the town hall did.
+				if (obiekt.name.Substring(6, 6) == nazwa || nazwa == "Ratusz" && obiekt.name.Substring(6, 3) == "Twi")
 				{
 					lista.Add((Budynek)obiekt.GetComponent(typeof(Budynek)));
 				}
@@ -620,8 +622,10 @@ public class SI : MonoBehaviour
 			while (j < i)
 			{
 				Transform pracownik = robotnik[j];
+				// A worker that died during the wait is passed over.
 				if (
-					pracownik.gameObject.activeSelf
+					(bool)pracownik
+					&& pracownik.gameObject.activeSelf
 					&& !((AI)pracownik.GetComponent(typeof(AI))).nastepnyAtak
 					&& !(Vector2.Distance(pozycje[j], robotnik[j].position) >= 0.1f)
 				)

@@ -22,9 +22,11 @@ public class ZnajdzCel : MonoBehaviour
 		ai = (AI)this.transform.parent.GetComponent(typeof(AI));
 		// An empty path makes the first arrival at the target stop the unit.
 		droga = new Vector2[0];
-		// Waits a frame so cel is assigned before it is moved onto the unit.
+		// Waits a frame so cel is assigned before it is moved onto the unit; an order given
+		// meanwhile (a flier gets its path at once) stands.
 		yield return new WaitForEndOfFrame();
-		cel.position = this.transform.position;
+		if (!ai.ruch)
+			cel.position = this.transform.position;
 	}
 
 	public virtual Transform Ustaw()
