@@ -24,10 +24,11 @@ public static class Ekran
 	public static string Opis(Transform t, string sciezka)
 	{
 		var s = new StringBuilder($"{sciezka} tag={t.tag} layer={t.gameObject.layer} pos={t.position}");
+		if (t.eulerAngles != Vector3.zero) s.Append($" rot={t.eulerAngles}");
 		if (t.GetComponent<Text>() is Text tekst) s.Append($" text=\"{tekst.text}\" {tekst.color}");
 		if (t.GetComponent<Image>() is Image obraz) s.Append($" image={(obraz.enabled ? "on" : "off")} {obraz.color}");
 		if (t.GetComponent<Light>() is Light swiatlo)
-			s.Append($" light={(swiatlo.enabled ? "on" : "off")} rot={t.eulerAngles} range={swiatlo.range:0.00} intensity={swiatlo.intensity:0.00}");
+			s.Append($" light={(swiatlo.enabled ? "on" : "off")} shadows={swiatlo.shadows} range={swiatlo.range:0.00} intensity={swiatlo.intensity:0.00}");
 		if (t.GetComponent<Renderer>() is Renderer r)
 		{
 			s.Append($" renderer={(r.enabled ? "on" : "off")}");

@@ -445,7 +445,8 @@ public static class Sceny
 		Dodaj<Renderer>(droga);
 		Model(droga, "Znak");
 		var obiekty = new List<GameObject> { trawa, droga };
-		foreach (string nazwa in new[] { "0Drzewo", "1Kopalnia", "Skala" })
+		// Ten objects, one for each of the keys Alpha0-Alpha9.
+		foreach (string nazwa in new[] { "0Drzewo", "1Kopalnia", "Skala", "0Krzak", "Glaz", "Ruiny", "Most", "Pomnik" })
 		{
 			GameObject g = Prefabrykat(Obiekt(nazwa));
 			Prostokat(g, new Vector2(0.9f, 0.9f));

@@ -108,6 +108,9 @@ public class Edytor : Rozgrywka
 		Assert.Equal(45, rodzic().GetChild(0).eulerAngles.z, 1);
 		Graj("key Keypad7\nkey Keypad4\nframes 1");
 		Assert.Equal(270, rodzic().GetChild(0).eulerAngles.z, 1);
+		Assert.Contains("rot=(0.00, 0.00, 270.00)", Ekran("Rodzic/Skala"));
+		Graj("key Alpha9\nframes 2");
+		Assert.Equal("Pomnik(Clone)", rodzic().GetChild(0).name);
 	}
 
 	[Fact]

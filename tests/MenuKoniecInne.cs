@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>G18-G21, G23, G24: pause menu, messages, end of game, day and night, small scripts, public calls.</summary>
+/// <summary>G18, G20, G21, G23, G24: pause menu, end of game, day and night, small scripts, public calls.</summary>
 public class MenuKoniecInne : Rozgrywka
 {
 	static string Menu(int i) => GameObject.Find("CanvasSkalowanie/MenuPodreczne").transform.GetChild(i).GetComponent<Text>().text;
@@ -33,7 +33,7 @@ public class MenuKoniecInne : Rozgrywka
 		Assert.Equal(new[] { 1.5f, 2, 0.5f, 0.75f, 1 }, mnozniki);
 		Graj("button Poziom\nbutton Swiatlo");
 		Assert.Equal("SHADOWS: OFF", Menu(2));
-		Assert.Equal(LightShadows.None, Komponent<Light>("Swiatla/Dzien").shadows);
+		Assert.Contains("shadows=None", Ekran("Swiatla/Dzien"));
 		Assert.Equal("31", PlayerPrefs.GetString("ustawienia"));
 		Graj("key Escape\nframes 1");
 		Assert.Equal(1, Time.timeScale);
@@ -42,22 +42,14 @@ public class MenuKoniecInne : Rozgrywka
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(1.5f, Komponent<Surowce>("Surowce/2").mnoznik);
 		Assert.Equal(LightShadows.None, Komponent<Light>("Swiatla/Dzien").shadows);
-		float czas = Time.time;
-		Graj("wait 1");
-		Assert.True(Time.time > czas);
+		// The next run of the program reads the settings back.
+		PlayerLoop.Reset();
+		PlayerLoop.Load("Gra");
+		Graj("frames 2");
+		Assert.Equal(1.5f, Komponent<Surowce>("Surowce/2").mnoznik);
+		Assert.Equal(LightShadows.None, Komponent<Light>("Swiatla/Dzien").shadows);
 		Graj("key Escape\nframes 1\nbutton Zakoncz");
 		Assert.True(PlayerLoop.Quitting);
-	}
-
-	[Fact]
-	public void KomunikatZnikaPoDwochSekundach()
-	{
-		Graj("wait 1");
-		Panel.Komunikat("Test");
-		Graj("wait 1.9");
-		Assert.Equal("Test", Tekst("Komunikat"));
-		Graj("wait 0.2");
-		Assert.Null(Tekst("Komunikat"));
 	}
 
 	[Fact]

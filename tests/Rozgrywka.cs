@@ -11,8 +11,13 @@ public abstract class Rozgrywka
 {
 	protected Rozgrywka() : this("Gra") { }
 
+	/// <summary>The tests keep their PlayerPrefs apart from the user's, and each starts without any.</summary>
+	static readonly string daneAplikacji = Path.Combine(Path.GetTempPath(), "Tests-" + Environment.ProcessId);
+
 	protected Rozgrywka(string scena)
 	{
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", daneAplikacji);
+		if (Directory.Exists(daneAplikacji)) Directory.Delete(daneAplikacji, true);
 		PlayerLoop.Reset();
 		StanPaska.spr = false;
 		Sceny.Zarejestruj();

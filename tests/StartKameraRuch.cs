@@ -11,8 +11,8 @@ public class StartKameraRuch : Rozgrywka
 	public void StartPokazujeSurowceZnacznikiIUruchamiaSI()
 	{
 		string ekran = Graj("wait 2\nscreen");
+		Assert.Equal(new[] { 500, 150 }, Gracz.surowiec);
 		Assert.Contains("CanvasSkalowanieStatic/Zloto tag=Untagged layer=0 pos=(0.00, 0.00, 0.00) text=\"500\"", ekran);
-		Assert.Contains("text=\"150\"", ekran);
 		Assert.Contains("CanvasSkalowanieStatic/Zywnosc tag=Untagged layer=0 pos=(0.00, 0.00, 0.00) text=\"5/10\"", ekran);
 		Assert.Equal(4, GameObject.Find("CanvasSkalowanieStatic/Mapka").transform.childCount - 1);
 		Assert.Equal(3, Komponent<SI>("Surowce/2").listaRobotnikow.Count);
@@ -99,17 +99,10 @@ public class StartKameraRuch : Rozgrywka
 	public void GrupyRuszajaPozniejGdyPierwszaJestDalej()
 	{
 		Graj("wait 1");
-		var miecznik = (GameObject)Object.Instantiate(Sceny.prefabrykaty["1J0N30Miecznik"], new Vector3(12, 12, 0), Quaternion.identity);
-		var lucznik = (GameObject)Object.Instantiate(Sceny.prefabrykaty["1J0N41Lucznik"], new Vector3(12, 6, 0), Quaternion.identity);
-		foreach (GameObject g in new[] { miecznik, lucznik })
-		{
-			g.name = "1" + g.name;
-			g.tag = "1";
-			g.transform.Find("ZnajdzCel").GetComponent<ZnajdzCel>().cel = ((GameObject)Object.Instantiate(Panel.cel)).transform;
-		}
+		GameObject miecznik = Jednostka("1J0N30Miecznik", new Vector3(12, 12, 0), "1"), lucznik = Jednostka("1J0N41Lucznik", new Vector3(12, 6, 0), "1");
 		Graj("wait 1");
-		Panel.zaznaczoneJednostki.Clear();
-		Panel.zaznaczoneJednostki.AddRange(new[] { miecznik, lucznik });
+		Zaznacz(new Vector3(11.5f, 5.5f, 0), new Vector3(12.5f, 12.5f, 0));
+		Assert.Equal(new[] { miecznik, lucznik }, Panel.zaznaczoneJednostki);
 		Wyslij(new Vector3(14, 4, 0));
 		Graj("wait 1");
 		Assert.True(miecznik.GetComponent<AI>().ruch);

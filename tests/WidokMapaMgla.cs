@@ -76,6 +76,10 @@ public class WidokMapaMgla : Rozgrywka
 	[Fact]
 	public void PrzyciskPaskowPokazujeIChowaPaskiKtoreKurczaSieICzerwienieja()
 	{
+		// Pressed before the first frame, the handler throws: it is logged and the game goes on.
+		Graj("button Paski");
+		Assert.StartsWith("StanPaska.Stan: ", Assert.Single(PlayerLoop.Errors));
+		PlayerLoop.Errors.Clear();
 		Graj("wait 1");
 		// A shell has no Dane nor Dostrzezony: the button passes over it.
 		var kamien = (GameObject)Object.Instantiate(Sceny.prefabrykaty["Kamien"], new Vector3(28, 16, 0), Quaternion.identity);

@@ -232,6 +232,5 @@ namespace UnityEngine
 		public static float value => (float)generator.NextDouble();
 		/// <summary>Min inclusive, max exclusive (max when max &lt;= min).</summary>
 		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-		public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
 	}
 }

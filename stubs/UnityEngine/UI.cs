@@ -11,7 +11,13 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> sluchacze = new List<UnityAction>();
 		public void AddListener(UnityAction call) { sluchacze.Add(call); }
-		public void Invoke() { foreach (UnityAction a in sluchacze.ToArray()) a(); }
+		/// <summary>An exception in a listener is logged, as the player loop logs one, and the rest go on.</summary>
+		public void Invoke()
+		{
+			foreach (UnityAction a in sluchacze.ToArray())
+				try { a(); }
+				catch (Exception e) { PlayerLoop.Zapisz(a.Method.DeclaringType.Name, a.Method.Name, e); }
+		}
 	}
 }
 
