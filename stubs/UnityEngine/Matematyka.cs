@@ -140,7 +140,7 @@ namespace UnityEngine
 		{
 			float d = (float)(rad * Mathf.Rad2Deg) % 360;
 			if (d < 0) d += 360;
-			return d >= 359.9999f ? 0 : d;
+			return d >= 359.9999f ? 0 : d + 0f;
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
