@@ -67,7 +67,7 @@ public class StanPaska : MonoBehaviour
 
 				Dane dane = (Dane)objs[j].GetComponent(typeof(Dane));
 
-				if (dane && dane.pasekZdrowia) Destroy(((Dane)objs[j].GetComponent(typeof(Dane))).pasekZdrowia.rectTransform.gameObject);
+				if (dane && dane.pasekZdrowia) Destroy(dane.pasekZdrowia.rectTransform.gameObject);
 			}
 		}
 
