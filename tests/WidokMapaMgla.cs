@@ -103,4 +103,24 @@ public class WidokMapaMgla : Rozgrywka
 		Assert.False(StanPaska.spr);
 		BezBledow();
 	}
+
+	[Fact]
+	public void PaskiStojaTylkoNadWlasnymiIWidzianymi()
+	{
+		Graj("wait 1\nbutton Paski");
+		// A player's worker watches the computer's miners; another dies inside the small mine.
+		Jednostka("1R3P3Robotnik", new Vector3(27, 22.3f, 0), "1");
+		Zaznacz(new Vector3(10.8f, 7.8f, 0), new Vector3(11.2f, 8.2f, 0));
+		GameObject gornik = Assert.Single(Panel.zaznaczoneJednostki);
+		Wyslij(new Vector3(14, 8, 0));
+		for (int i = 0; i < 600 && gornik.activeSelf; i++) Graj("frames 1");
+		gornik.GetComponent<Dane>().Zaatakowano(1000);
+		// By 26 s the computer's builder has come out of its farm site, far from the player's units.
+		Graj("wait 25");
+		Dane[] zPaskiem = new[] { "1", "2" }.SelectMany(GameObject.FindGameObjectsWithTag).Select(g => g.GetComponent<Dane>()).Where(d => d && d.pasekZdrowia).ToArray();
+		Assert.Equal(GameObject.Find("CanvasSwiat").transform.childCount - 1, zPaskiem.Length);
+		Assert.All(zPaskiem, d => Assert.True(d.name.StartsWith("1") || d.GetComponent<Dostrzezony>().ilosc > 0, d.name));
+		// Unity ends the mine's routine at the dead worker: it is not shown again.
+		Assert.StartsWith("Kopalnia.Dzialanie: MissingReferenceException", Assert.Single(PlayerLoop.Errors));
+	}
 }

@@ -58,7 +58,7 @@ budynek.position = robotnik.transform.position;
 ((AI)robotnik.GetComponent(typeof(AI))).cel = budynek;
 // The builder comes back free for work (its gathering routine ended when it was hidden).
 ((AI)robotnik.GetComponent(typeof(AI))).nastepnyAtak = false;
-if (StanPaska.spr) ((Dane)robotnik.GetComponent(typeof(Dane))).PokazStatus((Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
+if (StanPaska.spr && robotnik.name.Substring(0, 1) == "1") ((Dane)robotnik.GetComponent(typeof(Dane))).PokazStatus((Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
 if (robotnik.name.Substring(0, 1) == "1") ((AI)robotnik.GetComponent(typeof(AI))).MapkaWznow();
 if (tag!="1") ((SI)GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag).GetComponent(typeof(SI))).listaRobotnikow.Add(robotnik);
 }

@@ -37,8 +37,8 @@ public class Kopalnia : MonoBehaviour {
 		robotnik.SetActive(true);
 		// Hiding ended the player's marker routine; it starts again, as Budowa does for a builder.
 		if(robotnik.name.Substring(0,1)=="1")robotnik.GetComponent<AI>().MapkaWznow();
-		// The status bar is shown again only if it was visible before the worker went in.
-		if(test && StanPaska.spr)robotnik.GetComponent<Dane>().PokazStatus(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Panel>());
+		// The player's own worker gets its status bar back if it had one; others get it when seen (Dostrzezony).
+		if(test && StanPaska.spr && robotnik.name.Substring(0,1)=="1")robotnik.GetComponent<Dane>().PokazStatus(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Panel>());
 		miejsce--;
 		zloto-=10;
 		robotnik.transform.Find("Surowce").GetComponent<Gurnik>().Wydobyto();

@@ -45,6 +45,8 @@ namespace UnityEngine
 			Klonowanie.Klonuj((GameObject)original, position, rotation);
 	}
 
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> komponenty = new List<Component>();
@@ -84,6 +86,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (zniszczony) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			if (aktywny == value) return;
 			bool wczesniej = activeInHierarchy;
 			aktywny = value;
