@@ -137,6 +137,17 @@ namespace UnityEngine
 				if (!teraz.Contains((a, b))) { Wyslij(a, b, "OnTriggerExit2D"); Wyslij(b, a, "OnTriggerExit2D"); }
 		}
 
+		/// <summary>A destroyed collider leaves its pairs at once, while its name can still be read, as in Unity.</summary>
+		internal static void Opusc(Collider2D k)
+		{
+			foreach (var (a, b) in new List<(Collider2D, Collider2D)>(pary))
+				if (ReferenceEquals(a, k) || ReferenceEquals(b, k))
+				{
+					pary.Remove((a, b));
+					Wyslij(ReferenceEquals(a, k) ? b : a, k, "OnTriggerExit2D");
+				}
+		}
+
 		static void Wyslij(Collider2D do_, Collider2D inny, string wiadomosc)
 		{
 			if (!do_.gameObject.zniszczony && do_.gameObject.activeInHierarchy)

@@ -15,7 +15,8 @@ namespace UnityEngine
 		internal bool zniszczony;
 		string nazwa = "";
 
-		public string name { get => PobierzNazwe(); set => UstawNazwe(value); }
+		/// <summary>As in Unity, a destroyed object's name can no longer be read.</summary>
+		public string name { get => zniszczony ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : PobierzNazwe(); set => UstawNazwe(value); }
 		internal virtual string PobierzNazwe() => nazwa;
 		internal virtual void UstawNazwe(string value) { nazwa = value; }
 
@@ -30,7 +31,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => ReferenceEquals(this, o);
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name;
+		public override string ToString() => zniszczony ? "null" : name;
 
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj)
@@ -184,11 +185,21 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.Uruchom(this, routine);
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
-		/// <summary>
-		/// Unity stops by name only the routines that StartCoroutine(string) started; this game
-		/// starts none that way, so nothing is stopped.
-		/// </summary>
-		public void StopCoroutine(string methodName) { }
+		/// <summary>Runs this behaviour's method of that name as a routine, which StopCoroutine(string) can stop.</summary>
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo metoda = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Coroutine c = StartCoroutine((IEnumerator)metoda.Invoke(this, new[] { value }));
+			c.nazwa = methodName;
+			return c;
+		}
+
+		/// <summary>As in Unity, stops only the routines that StartCoroutine(string) started.</summary>
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine c in procedury)
+				if (c.nazwa == methodName) c.koniec = true;
+		}
 	}
 
 	public class Transform : Component
@@ -259,7 +270,7 @@ namespace UnityEngine
 			{
 				Transform znaleziony = null;
 				foreach (Transform d in t.dzieci)
-					if (d.name == czesc && !d.zniszczony) { znaleziony = d; break; }
+					if (!d.zniszczony && d.name == czesc) { znaleziony = d; break; }
 				if (znaleziony == null) return null;
 				t = znaleziony;
 			}
