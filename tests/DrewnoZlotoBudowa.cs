@@ -87,6 +87,7 @@ public class DrewnoZlotoBudowa : Rozgrywka
 		Assert.Equal("5/18", Tekst("Zywnosc"));
 		Assert.True(robotnik.activeSelf);
 		Assert.False(Siatka.Spr(new Vector3(9, 16, 0), 2));
+		Assert.False(Siatka.Spr(new Vector3(0.3f, 16, 0), 2));
 		BezBledow();
 	}
 

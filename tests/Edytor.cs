@@ -86,9 +86,12 @@ public class Edytor : Rozgrywka
 		Graj("frames 2\nkey Alpha3\nframes 1");
 		Klik(6, 2, 0);
 		Assert.Equal(2, Dzieci(Obiekty).Length);
+		// Mirrored four ways now: two of the mirror cells are empty.
+		Mapa.lustro = 2;
 		Klik(6, 2, 1);
 		Assert.Empty(Dzieci(Obiekty));
 		Assert.Equal(20 * 12, Dzieci(Pola).Length);
+		BezBledow();
 	}
 
 	[Fact]
@@ -99,8 +102,8 @@ public class Edytor : Rozgrywka
 		Graj("key Alpha4\nframes 2");
 		Assert.Equal("Skala(Clone)", rodzic().GetChild(0).name);
 		Graj("key Keypad1\nframes 1\nkey Keypad1\nframes 1\nkey Keypad1\nframes 1\nkey Keypad1\nframes 1");
-		Assert.Equal(1, Mapa.wybranyObiekt);
-		Graj("key Keypad2\nframes 2");
+		Assert.Equal(0, Mapa.wybranyObiekt);
+		Graj("key Keypad2\nframes 1\nkey Keypad2\nframes 2");
 		Assert.Equal("0Drzewo(Clone)", rodzic().GetChild(0).name);
 		Graj("key KeypadPlus\nframes 2");
 		Assert.Equal(4, rodzic().childCount);
@@ -111,6 +114,14 @@ public class Edytor : Rozgrywka
 		Assert.Contains("rot=(0.00, 0.00, 270.00)", Ekran("Rodzic/Skala"));
 		Graj("key Alpha9\nframes 2");
 		Assert.Equal("Pomnik(Clone)", rodzic().GetChild(0).name);
+		// Size 0 leaves no brush; size 1 brings it back.
+		Graj("key KeypadMinus\nframes 2\nkey KeypadPlus\nframes 2");
+		Assert.Equal(1, rodzic().childCount);
+		// A key past the last object keeps the one chosen.
+		Mapa.obiekty = Mapa.obiekty.Take(9).ToArray();
+		Graj("key Alpha4\nframes 2\nkey Alpha9\nframes 2");
+		Assert.Equal("Skala(Clone)", rodzic().GetChild(0).name);
+		BezBledow();
 	}
 
 	[Fact]

@@ -94,5 +94,26 @@ public class Komputer : Rozgrywka
 		Assert.Single(wolne.kolejka);
 		Assert.Equal(3, pelne.kolejka.Count);
 		Assert.Equal(new[] { -1 }, SI.kolejkaJednostki);
+		// After the Twierdza an order for unit 1 trains unit 4 and pays for it.
+		foreach (int i in Enumerable.Range(0, SI.kolejkaBudynki.Length)) SI.kolejkaBudynki[i] = -1;
+		Zasoby.stanRozbudowy[0] = 1;
+		Zasoby.zywnoscMaksymalna = 100;
+		Zasoby.surowiec[0] = Zasoby.surowiec[1] = 1000;
+		int zywnosc = Zasoby.zywnosc;
+		SI.kolejkaJednostki = new[] { 1 };
+		Graj("wait 1.1");
+		Assert.Equal(3, wolne.kolejka[1].x);
+		Assert.Equal(zywnosc + 3, Zasoby.zywnosc);
+		Assert.Equal(950, Zasoby.surowiec[1]);
+	}
+
+	[Fact]
+	public void KomputerWysylaDoKopalniNajwyzejDwaRazyTyluCoDoDrewna()
+	{
+		Graj("wait 1");
+		GameObject[] r = SI.listaRobotnikow.ToArray(), x = Enumerable.Range(0, 4).Select(i => Jednostka("1R3P3Robotnik", new Vector3(29 + i, 23, 0), "2", 0)).ToArray();
+		// The woodcutter r[2] is sent again twice: it stays at the wood, then goes to the mine.
+		foreach (GameObject robotnik in new[] { r[0], r[1], r[2], x[0], x[1], r[2], x[2], r[2], x[3] }) SI.WydobywajSurowiec(robotnik);
+		Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2 }, r.Concat(x).Select(Zbiera));
 	}
 }

@@ -81,6 +81,34 @@ public class StartKameraRuch : Rozgrywka
 	}
 
 	[Fact]
+	public void JednostkaNaKrawedziMapyRusza()
+	{
+		Graj("axis Horizontal -1\nwait 1\naxis Horizontal 0");
+		GameObject miecznik = Jednostka("1J0N30Miecznik", new Vector3(0, 12, 0), "1");
+		Zaznacz(new Vector3(-0.5f, 11.5f, 0), new Vector3(0.5f, 12.5f, 0));
+		Wyslij(new Vector3(3, 12, 0));
+		Graj("wait 3");
+		Assert.True(miecznik.transform.position.x > 2, miecznik.transform.position.ToString());
+	}
+
+	[Fact]
+	public void PoleglyPierwszyZaznaczonyNieWstrzymujeRozkazow()
+	{
+		Graj("wait 1");
+		Zaznacz(robotnicyOd, robotnicyDo);
+		GameObject[] robotnicy = Panel.zaznaczoneJednostki.ToArray();
+		robotnicy[0].GetComponent<Dane>().Zaatakowano(1000);
+		Graj("wait 1");
+		Assert.False(robotnicy[0]);
+		Wyslij(new Vector3(14, 12, 0));
+		Graj("wait 1");
+		Assert.True(robotnicy[1].GetComponent<AI>().ruch);
+		Graj($"touch {Na(new Vector3(6, 12, 0))} Began\nframes 1\ntouch {Na(new Vector3(6, 12, 0))} Ended\nframes 1\nwait 8");
+		Assert.True(Vector2.Distance(robotnicy[2].transform.position, new Vector2(6, 12)) < 2, robotnicy[2].transform.position.ToString());
+		BezBledow();
+	}
+
+	[Fact]
 	public void CelNaBudynkuZatrzymujeNaJegoKrawedzi()
 	{
 		Graj("wait 1");

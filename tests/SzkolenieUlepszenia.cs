@@ -110,6 +110,21 @@ public class SzkolenieUlepszenia : Rozgrywka
 	}
 
 	[Fact]
+	public void ZburzonyRatuszZabieraRusztowanie()
+	{
+		Graj("wait 1");
+		Postaw("1B0P5Koszary", koszary);
+		Graj("frames 3");
+		Gracz.surowiec[1] = 400;
+		Wybierz(Sceny.ratuszGracza);
+		Przycisk(1);
+		Graj("wait 5");
+		GameObject.Find("11B3N9Ratusz").GetComponent<Dane>().Zaatakowano(100000);
+		Graj("frames 2");
+		Assert.Null(GameObject.Find("Rusztowanie(Clone)"));
+	}
+
+	[Fact]
 	public void RatuszStajeSieTwierdzaOdblokowujacaKoszary()
 	{
 		// The town hall is the player's only building.

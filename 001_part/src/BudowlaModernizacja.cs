@@ -36,10 +36,10 @@ public class BudowlaModernizacja:MonoBehaviour {
 		// character 4 becomes "N".
 		name = name.Remove(4,1);   //usuwanie pozostałości po budynku
 		name = name.Insert(4,"N");   //oznaczenie budynku jako budowa
-		// Cleared before the wait, so OnDestroy does not remove the site while the timer is
-		// running.
-		modernizacja = false;
 		yield return new WaitForSeconds(czasBudowy);
+		// Cleared after the wait: OnDestroy removes the site while the timer is running, and not
+		// the finished building.
+		modernizacja = false;
 		// The site may already have been destroyed elsewhere during the wait.
 		if(obiekt)
 			Destroy(obiekt.gameObject);

@@ -154,6 +154,8 @@ public class Budynek : MonoBehaviour
             zdolnosc2.tekst.text = string.Empty;
         }
         spr = false;
+        // Units queued while the upgrade ran start training now.
+        if (kolejka.Count > 0) StartCoroutine(Szkolenie());
     }
 
     public virtual void RozpocznijUlepszenie(int i)

@@ -39,7 +39,7 @@ public class Drwal : MonoBehaviour {
 				drzewo = other.transform;
 				StartCoroutine(ZbieranieDrewna());
 			}
-		}else if(zebrane==zebraneLimit && other.tag=="Drzewo")											// LIMIT = POWROT DO MAGAZYNU
+		}else if(zebrane>=zebraneLimit && other.tag=="Drzewo")											// LIMIT = POWROT DO MAGAZYNU
 			WyznaczCel();
 			
 		// Building names carry a type marker at index 2 and a one-digit id at index 3; shorter
@@ -96,9 +96,8 @@ public class Drwal : MonoBehaviour {
 					WyznaczCel();																	// POWROT DO MAGAZYNU
 				break;																				// KONIEC PETLI
 			}
-			// Equality only matches when the limit is an exact multiple of the blow; otherwise the
-			// load can pass the limit without returning here.
-			if(zebrane==zebraneLimit){																// SPRAWDZENIE CZY PELNY LIMIT
+			// A load that reaches or passes the limit (a blow that does not divide it) goes home.
+			if(zebrane>=zebraneLimit){																// SPRAWDZENIE CZY PELNY LIMIT
 				WyznaczCel();																		// POWROT DO MAGAZYNU
 				break;																				// KONIEC PETLI
 			}

@@ -13,10 +13,12 @@ public class Drzewo : MonoBehaviour {
 		zdrowie -= dmg;
 		if(zdrowie>0){
 			// Only one shake runs at a time; blows during a shake still lose health.
-			if(!spr)StartCoroutine( AnimacjaUderzenie(pozycja));									// ANIMACJA UDERZENIA
+			// Started by name, so that the fall can stop it.
+			if(!spr)StartCoroutine("AnimacjaUderzenie", pozycja);									// ANIMACJA UDERZENIA
 			return false;
 		}else{
-			StartCoroutine(AnimacjaZniszcz(pozycja));												// ANIMACJA NISZCZENIA
+			// Only the blow that fells the tree starts the fall; later blows find it gone.
+			if(zdrowie+dmg>0)StartCoroutine(AnimacjaZniszcz(pozycja));								// ANIMACJA NISZCZENIA
 			return true;
 		}
 	}
@@ -40,8 +42,6 @@ public class Drzewo : MonoBehaviour {
 	}
 
 	public IEnumerator AnimacjaZniszcz(Vector2 pozycja){
-		// Stopping by name only affects coroutines started by name, so the running shake may
-		// continue.
 		if(spr)StopCoroutine("AnimacjaUderzenie");
 		else spr = true;
 		// The collider goes first so no unit can trigger on or hit the falling tree.

@@ -231,12 +231,13 @@ public class EdytorMap : MonoBehaviour
 				// Every piece has left rodzic by now, so the brush is rebuilt.
 				Tworz();
 			}
-			if (staryObiekt != wybranyObiekt || staryRozmiar != rozmiarPola)
-			{
-				staryObiekt = wybranyObiekt;
-				staryRozmiar = rozmiarPola;
-				Tworz();
-			}
+		}
+		// Also with no brush (size 0), so that a larger size builds it again.
+		if (staryObiekt != wybranyObiekt || staryRozmiar != rozmiarPola)
+		{
+			staryObiekt = wybranyObiekt;
+			staryRozmiar = rozmiarPola;
+			Tworz();
 		}
 	}
 
@@ -478,13 +479,16 @@ public class EdytorMap : MonoBehaviour
 			wybranyObiekt = 8;
 		if (Input.GetKeyDown(KeyCode.Alpha9))
 			wybranyObiekt = 9;
+		// A key past the last object keeps the one chosen.
+		if (wybranyObiekt >= obiekty.Length)
+			wybranyObiekt = staryObiekt;
 		if (Input.GetKeyDown(KeyCode.KeypadPlus))
 			rozmiarPola++;
 		if (Input.GetKeyDown(KeyCode.KeypadMinus))
 			rozmiarPola--;
 		if (Input.GetKeyDown(KeyCode.Keypad2) && wybranyObiekt < obiekty.Length - 1)
 			wybranyObiekt++;
-		if (Input.GetKeyDown(KeyCode.Keypad1) && wybranyObiekt > 1)
+		if (Input.GetKeyDown(KeyCode.Keypad1) && wybranyObiekt > 0)
 			wybranyObiekt--;
 		if (Input.GetKeyDown(KeyCode.Keypad4))
 			Obrot(-90);
@@ -540,27 +544,23 @@ public class EdytorMap : MonoBehaviour
 	public virtual void LustroUsun(Vector2 poz)
 	{
 		if (lustro >= 1)
-			Destroy(
-				Physics2D.OverlapPoint(new Vector2(rozmiarMapy.x - poz.x - 1, poz.y)).gameObject
-			);
+			UsunObiekt(new Vector2(rozmiarMapy.x - poz.x - 1, poz.y));
 		if (lustro >= 2)
 		{
-			Destroy(
-				Physics2D.OverlapPoint(
-						new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1)
-					)
-					.gameObject
-			);
-			Destroy(
-				Physics2D.OverlapPoint(new Vector2(poz.x, rozmiarMapy.y - poz.y - 1)).gameObject
-			);
+			UsunObiekt(new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1));
+			UsunObiekt(new Vector2(poz.x, rozmiarMapy.y - poz.y - 1));
 		}
 		if (lustro == -1)
-			Destroy(
-				Physics2D.OverlapPoint(
-						new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1)
-					)
-					.gameObject
-			);
+			UsunObiekt(new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1));
+	}
+
+	/// <summary>
+	/// As Usun: a mirror cell with nothing on it, or only a tile, is left as it is.
+	/// </summary>
+	private void UsunObiekt(Vector2 poz)
+	{
+		Collider2D obiekt = Physics2D.OverlapPoint(poz);
+		if (obiekt && obiekt.tag != "Neutralne")
+			Destroy(obiekt.gameObject);
 	}
 }

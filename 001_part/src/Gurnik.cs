@@ -30,7 +30,7 @@ public class Gurnik : MonoBehaviour
                 StartCoroutine(
                     Wydobywanie((Kopalnia)other.GetComponent(typeof(Kopalnia)))
                 );
-            else if (drwal.zebrane == 10)
+            else if (drwal && drwal.zebrane == 10)
                 drwal.WyznaczCel();
     }
 

@@ -218,8 +218,8 @@ public class Panel : MonoBehaviour {
 			}
 		}
 		// Orders go out only when a finger lifts, the cooldown has run out and the first selected
-		// unit does not have B at index 2.
-		if (pierwszy.phase == TouchPhase.Ended && zaznaczoneJednostki.Count > 0 && okres <= 0 && zaznaczoneJednostki[0].name.Substring(2, 1) != "B") {
+		// unit does not have B at index 2 (a destroyed one has no name and is passed over below).
+		if (pierwszy.phase == TouchPhase.Ended && zaznaczoneJednostki.Count > 0 && okres <= 0 && (!zaznaczoneJednostki[0] || zaznaczoneJednostki[0].name.Substring(2, 1) != "B")) {
 			if (ogranicz) {
 				// When ogranicz is set, input in the bottom sixth of the screen is ignored.
 				if (Input.mousePosition.y - Screen.height / 6 < 0) {
@@ -250,9 +250,8 @@ public class Panel : MonoBehaviour {
 					jednostki.Add(jednostka);
 				}
 			}
-			// Divides by the full selection count, including destroyed entries that were skipped
-			// above.
-			srednia = new Vector3(srednia.x / zaznaczoneJednostki.Count, srednia.y / zaznaczoneJednostki.Count, 0);
+			// Divides by the units counted above, without the destroyed entries.
+			srednia = new Vector3(srednia.x / (gracze.Count + kopalnie.Count + jednostki.Count), srednia.y / (gracze.Count + kopalnie.Count + jednostki.Count), 0);
 
 			ilosc[0] = gracze.Count;
 			ilosc[1] = kopalnie.Count;
@@ -472,7 +471,7 @@ public class Panel : MonoBehaviour {
 				return;
 			}
 		}
-		if (Input.GetMouseButtonDown(1) && zaznaczoneJednostki.Count > 0 && zaznaczoneJednostki[0].name.Substring(2, 1) != "B") {
+		if (Input.GetMouseButtonDown(1) && zaznaczoneJednostki.Count > 0 && (!zaznaczoneJednostki[0] || zaznaczoneJednostki[0].name.Substring(2, 1) != "B")) {
 			Vector3 srednia = new Vector3();
 			float odstep = 1.1f;
 			List<GameObject> gracze = new List<GameObject>();
@@ -495,7 +494,7 @@ public class Panel : MonoBehaviour {
 					jednostki.Add(jednostka);
 				}
 			}
-			srednia = new Vector3(srednia.x / zaznaczoneJednostki.Count, srednia.y / zaznaczoneJednostki.Count, 0);
+			srednia = new Vector3(srednia.x / (gracze.Count + kopalnie.Count + jednostki.Count), srednia.y / (gracze.Count + kopalnie.Count + jednostki.Count), 0);
 			ilosc[0] = gracze.Count;
 			ilosc[1] = kopalnie.Count;
 			ilosc[2] = jednostki.Count;
@@ -787,11 +786,12 @@ public class Panel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the text for 2 seconds and then clears it.
+	/// Shows the text for 2 seconds and then clears it, unless a newer message has taken its place.
 	/// </summary>
 	public IEnumerator Wyswietl(string tekst) {
 		komunikat.text = tekst;
 		yield return new WaitForSeconds(2);
-		komunikat.text = null;
+		if (komunikat.text == tekst)
+			komunikat.text = null;
 	}
 }

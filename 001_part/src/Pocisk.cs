@@ -207,7 +207,7 @@ public class PoszukujWroga : MonoBehaviour
 		{
 			float czas = 0.75f;
 			if (wartosc == 0 && wrogowie.Count > 0) {
-				int odleglosc = 100;
+				float odleglosc = 100;
 				foreach (Transform other in wrogowie)
 				{
 					if (!(other)) {
@@ -220,9 +220,7 @@ public class PoszukujWroga : MonoBehaviour
 					{
 						float dystans = Vector3.Distance(other.position, transform.position);
 						if (dystans < odleglosc) {
-							// The running minimum is truncated to an integer, so a later enemy can
-							// win within less than one unit of difference.
-							odleglosc = (int)dystans;
+							odleglosc = dystans;
 							najblizszyCel = other;
 						}
 					}

@@ -435,8 +435,8 @@ public class SI : MonoBehaviour
 			{
 				continue;
 			}
-			int zamowiona = jednostka;
-			// After the first upgrade, orders for unit 1 and unit 2 are replaced by 4 and 6.
+			// After the first upgrade, orders for unit 1 and unit 2 are replaced by 4 and 6, and the
+			// unit trained is the one paid for.
 			if (surowce.stanRozbudowy[0] > 0)
 			{
 				if (jednostka == 1)
@@ -448,6 +448,7 @@ public class SI : MonoBehaviour
 					jednostka = 6;
 				}
 			}
+			int zamowiona = jednostka;
 			if (!SprawdzSurowceJednostka(jednostka))
 			{
 				continue;
@@ -654,6 +655,11 @@ public class SI : MonoBehaviour
 			{
 				robotnicyKopalnia++;
 			}
+			// A woodcutter that goes to the mine is no longer counted at the wood.
+			if (((Drwal)robotnik.transform.Find("Surowce").GetComponent(typeof(Drwal))).surowiec == 2)
+			{
+				robotnicyDrzewo--;
+			}
 			// The mine is looked up again if the cached one was destroyed.
 			if (!(bool)kopalnia)
 			{
@@ -664,13 +670,21 @@ public class SI : MonoBehaviour
 		}
 		else
 		{
-			robotnicyDrzewo++;
+			// A woodcutter sent to wood again is counted once.
+			if (((Drwal)robotnik.transform.Find("Surowce").GetComponent(typeof(Drwal))).surowiec != 2)
+			{
+				robotnicyDrzewo++;
+			}
 			if (!(bool)drzewo)
 			{
 				OdnajdzDrzewo();
 			}
 			((Drwal)robotnik.transform.Find("Surowce").GetComponent(typeof(Drwal))).surowiec = 2;
-			siatka.Ustaw(drzewo.position, robotnik);
+			// With no tree left the worker stays where it is.
+			if ((bool)drzewo)
+			{
+				siatka.Ustaw(drzewo.position, robotnik);
+			}
 		}
 	}
 
@@ -691,7 +705,7 @@ public class SI : MonoBehaviour
 				minimum = odleglosc;
 			}
 		}
-		drzewo = najblizsze.transform;
+		drzewo = (bool)najblizsze ? najblizsze.transform : null;
 	}
 
 	public virtual void ZmianaMiejscaBudowy(Vector2 pozycja)
@@ -834,7 +848,7 @@ public class SI : MonoBehaviour
 				((PoszukujWroga)grupaDruga[indeks].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 				if (opoznienie)
 				{
-					StartCoroutine(Odczekaj(pozycja + (Vector2)(kierunek.up * odsuniecie) - (Vector2)bok, grupaDruga[indeks], 2));
+					StartCoroutine(Odczekaj(pozycja + (Vector2)(kierunek.up * odsuniecie), grupaDruga[indeks], 2));
 				}
 				else
 				{

@@ -116,8 +116,8 @@ public class Siatka : MonoBehaviour
 
 					if (i == 0 && q == 0) continue;
 
-					// Stepping outside the world ends the search without delivering a path.
-					if ((sonda.x + i) >= rozmiarSwiata.x || (sonda.x + i) < 0 || (sonda.y + q) >= rozmiarSwiata.y || (sonda.y + q) < 0) yield break;
+					// Neighbours outside the world are passed over.
+					if ((sonda.x + i) >= rozmiarSwiata.x || (sonda.x + i) < 0 || (sonda.y + q) >= rozmiarSwiata.y || (sonda.y + q) < 0) continue;
 
 					if (!pole[(int)(sonda.x + i),(int)(sonda.y + q)])
 					{
@@ -238,6 +238,9 @@ public class Siatka : MonoBehaviour
 			if (kierunekCelu != Vector2.zero)
 			{
 
+				// A target off the grid orders no move.
+				if (cel.x < 0 || cel.x >= iloscPol.x || cel.y < 0 || cel.y >= iloscPol.y) return;
+
 				// A blocked target is walked back towards the unit one tile at a time; koniec gets
 				// a half-tile offset so the unit stops at the edge.
 				if (polaJednostki[(int)cel.x,(int)cel.y]) koniec += new Vector2(kierunekCelu.x * 0.5f,kierunekCelu.y * 0.5f);
@@ -274,12 +277,12 @@ public class Siatka : MonoBehaviour
 		for (int x = 0; x < rozmiar; x++)
 		{
 
-			if (x < 0 || x >= iloscPol.x) continue;
+			if ((pozycja.x + x) < 0 || (pozycja.x + x) >= iloscPol.x) continue;
 
 			for (int i = 0; i < rozmiar; i++)
 			{
 
-				if (i < 0 || i >= iloscPol.y) continue;
+				if ((pozycja.y + i) < 0 || (pozycja.y + i) >= iloscPol.y) continue;
 
 				pola[(int)(pozycja.x + x),(int)(pozycja.y + i)] = wynik;
 
@@ -338,12 +341,12 @@ public class Siatka : MonoBehaviour
 		for (int x = 0; x < rozmiar; x++)
 		{
 
-			if (x < 0 || (pozycja.x + x) >= iloscPol.x) return false;
+			if ((pozycja.x + x) < 0 || (pozycja.x + x) >= iloscPol.x) return false;
 
 			for (int i = 0; i < rozmiar; i++)
 			{
 
-				if (i < 0 || (pozycja.y + i) >= iloscPol.y || pola[(int)(pozycja.x + x),(int)(pozycja.y + i)]) return false;
+				if ((pozycja.y + i) < 0 || (pozycja.y + i) >= iloscPol.y || pola[(int)(pozycja.x + x),(int)(pozycja.y + i)]) return false;
 			}
 		}
 
