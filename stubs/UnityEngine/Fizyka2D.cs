@@ -137,14 +137,19 @@ namespace UnityEngine
 				if (!teraz.Contains((a, b))) { Wyslij(a, b, "OnTriggerExit2D"); Wyslij(b, a, "OnTriggerExit2D"); }
 		}
 
-		/// <summary>A destroyed collider leaves its pairs at once, while its name can still be read, as in Unity.</summary>
-		internal static void Opusc(Collider2D k)
+		/// <summary>
+		/// A destroyed or disabled collider leaves its pairs at once, while its name can still be read,
+		/// as in Unity; a disabled one hears the exits too.
+		/// </summary>
+		internal static void Opusc(Collider2D k, bool wylaczony = false)
 		{
 			foreach (var (a, b) in new List<(Collider2D, Collider2D)>(pary))
 				if (ReferenceEquals(a, k) || ReferenceEquals(b, k))
 				{
+					Collider2D inny = ReferenceEquals(a, k) ? b : a;
 					pary.Remove((a, b));
-					Wyslij(ReferenceEquals(a, k) ? b : a, k, "OnTriggerExit2D");
+					Wyslij(inny, k, "OnTriggerExit2D");
+					if (wylaczony) Wyslij(k, inny, "OnTriggerExit2D");
 				}
 		}
 

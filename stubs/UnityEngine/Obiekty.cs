@@ -173,7 +173,12 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		[SerializeField] bool wlaczony = true;
-		public bool enabled { get => wlaczony; set => wlaczony = value; }
+		/// <summary>A collider that is disabled leaves its pairs at once, as in Unity.</summary>
+		public bool enabled
+		{
+			get => wlaczony;
+			set { if (wlaczony && !value && this is Collider2D k) Physics2D.Opusc(k, true); wlaczony = value; }
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
