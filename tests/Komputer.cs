@@ -111,9 +111,14 @@ public class Komputer : Rozgrywka
 	public void KomputerWysylaDoKopalniNajwyzejDwaRazyTyluCoDoDrewna()
 	{
 		Graj("wait 1");
-		GameObject[] r = SI.listaRobotnikow.ToArray(), x = Enumerable.Range(0, 4).Select(i => Jednostka("1R3P3Robotnik", new Vector3(29 + i, 23, 0), "2", 0)).ToArray();
+		// x[2] stands beside the nearest tree, already touching it.
+		GameObject[] r = SI.listaRobotnikow.ToArray(), x = Enumerable.Range(0, 4).Select(i => Jednostka("1R3P3Robotnik", i == 2 ? new Vector3(33, 17, 0) : new Vector3(29 + i, 23, 0), "2", 0)).ToArray();
+		Graj("wait 0.1");
 		// The woodcutter r[2] is sent again twice: it stays at the wood, then goes to the mine.
 		foreach (GameObject robotnik in new[] { r[0], r[1], r[2], x[0], x[1], r[2], x[2], r[2], x[3] }) SI.WydobywajSurowiec(robotnik);
 		Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2 }, r.Concat(x).Select(Zbiera));
+		// Sent to the tree that it touches, x[2] chops it.
+		Graj("wait 1");
+		Assert.Equal(10, x[2].transform.Find("Surowce").GetComponent<Drwal>().zebrane);
 	}
 }

@@ -679,7 +679,8 @@ public class SI : MonoBehaviour
 			{
 				OdnajdzDrzewo();
 			}
-			((Drwal)robotnik.transform.Find("Surowce").GetComponent(typeof(Drwal))).surowiec = 2;
+			// As the player's orders do, the worker touches the trees around it again.
+			StartCoroutine(((Drwal)robotnik.transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(2));
 			// With no tree left the worker stays where it is.
 			if ((bool)drzewo)
 			{
