@@ -98,12 +98,12 @@ public IEnumerator Mapka() {
 MiniMapa mapka = (MiniMapa)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(MiniMapa));
 if (!znacznik) {
 znacznik = mapka.StworzZnacznik(tag);
-znacznik.localPosition = (Vector3)mapka.Odswiez(transform.position);
+znacznik.localPosition = mapka.Odswiez(transform.position);
 }
 // The loop ends when the marker is destroyed; MapkaWznow starts it again.
 while (znacznik) {
 if (cel && ruch) {
-if (!nastepnyAtak || cel.tag=="Neutralne") znacznik.localPosition = (Vector3)mapka.Odswiez(transform.position);
+if (!nastepnyAtak || cel.tag=="Neutralne") znacznik.localPosition = mapka.Odswiez(transform.position);
 }
 yield return new WaitForSeconds(0.2f);
 }

@@ -19,7 +19,7 @@ ai.atak = true;
 ai.model.Play("Szkielet|attack1");
 // Volume falls linearly with distance from a point 8 units above the camera, reaching zero at 15
 // units away.
-GetComponent<AudioSource>().volume = 1 - (Vector2.Distance((Vector2)(Panel.kamera.position + (Vector3)new Vector2(0, 8)), transform.position) / 15);
+GetComponent<AudioSource>().volume = 1 - (Vector2.Distance(Panel.kamera.position + new Vector3(0, 8), transform.position) / 15);
 GetComponent<AudioSource>().Play();
 ai.nastepnyAtak = true;
 Dane dane = (Dane)other.GetComponent(typeof(Dane));

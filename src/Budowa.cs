@@ -20,7 +20,7 @@ StartCoroutine(Budowanie(((GameObject)Instantiate(budynki[q], transform.position
 
 public IEnumerator Budowanie(Transform obiekt, float czas, string nazwa) {
 obiekt.parent = transform;
-obiekt.name = nazwa + (string)obiekt.name;
+obiekt.name = nazwa + obiekt.name;
 obiekt.tag = nazwa;
 Dane daneObiekt = (Dane)obiekt.GetComponent(typeof(Dane));
 // A sixtieth of the building's health is added to this site on each of the 60 steps.

@@ -111,7 +111,7 @@ public class Budynek : MonoBehaviour
             // loop reuses i as its counter.
             for (i = 0; i < stan[3]; i++)
                 ((AI)obiekt.GetComponent(typeof(AI))).staty[0] += ((AI)obiekt.GetComponent(typeof(AI))).staty[0] * 0.1f; //jesli jest cos w kuznii, dodaj bonus
-            ((Dane)obiekt.GetComponent(typeof(Dane))).pancerz += 12 * (int)stan[4]; //jesli jest w tartaku
+            ((Dane)obiekt.GetComponent(typeof(Dane))).pancerz += 12 * stan[4]; //jesli jest w tartaku
 
             // The entry is removed only after the unit exists, so kolejka[0] stays the unit in
             // training and new entries wait behind it.

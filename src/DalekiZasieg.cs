@@ -15,23 +15,23 @@ public class DalekiZasieg : MonoBehaviour
 	{
 		// Looks up AI on the parent transform, so this trigger collider must sit on a child of the
 		// unit.
-		ai = (AI)((Component)((Component)this).transform.parent).GetComponent(typeof(AI));
+		ai = (AI)transform.parent.GetComponent(typeof(AI));
 	}
 
 	public virtual void OnTriggerStay2D(Collider2D other)
 	{
 		// Fires only at the current target and only when no attack is in progress, so overlapping
 		// stays never start a second coroutine.
-		if (!ai.nastepnyAtak && (Object)((Component)other).transform == (Object)ai.cel)
-			StartCoroutine(Atak(((Component)other).transform));
+		if (!ai.nastepnyAtak && other.transform == ai.cel)
+			StartCoroutine(Atak(other.transform));
 	}
 
 	public virtual IEnumerator Atak(Transform other)
 	{
 		ai.Obrot(other.position);
 		ai.model.Play("Szkielet|attack1");
-		((Component)this).GetComponent<AudioSource>().volume = 1 - Vector2.Distance(Panel.kamera.position + (Vector3)new Vector2(0, 8), ((Component)this).transform.position) / 15;
-		((Component)this).GetComponent<AudioSource>().Play();
+		GetComponent<AudioSource>().volume = 1 - Vector2.Distance(Panel.kamera.position + new Vector3(0, 8), transform.position) / 15;
+		GetComponent<AudioSource>().Play();
 		ai.nastepnyAtak = true;
 		ai.atak = true;
 		// Wind-up of about staty[1] seconds in 0.1 steps; clearing ai.atak elsewhere cancels the
@@ -50,11 +50,11 @@ public class DalekiZasieg : MonoBehaviour
 		// The target may have been destroyed during the wind-up; then no projectile is spawned.
 		if ((bool)other)
 		{
-			GameObject obiekt = (GameObject)Object.Instantiate(pocisk, ((Component)this).transform.GetChild(0).position, Quaternion.identity);
+			GameObject obiekt = (GameObject)Object.Instantiate(pocisk, transform.GetChild(0).position, Quaternion.identity);
 			// The projectile takes the root's tag so the shot carries the attacker's side.
-			obiekt.tag = ((Component)((Component)this).transform.root).tag;
+			obiekt.tag = transform.root.tag;
 			((PociskZasieg)obiekt.GetComponent(typeof(PociskZasieg))).Aplikuj(ai.staty[0], other.position);
-			obiekt.transform.rotation = ((Component)this).transform.GetChild(0).rotation;
+			obiekt.transform.rotation = transform.GetChild(0).rotation;
 		}
 		ai.atak = false;
 		ai.nastepnyAtak = false;

@@ -25,9 +25,9 @@ public class Dane : MonoBehaviour
 	{
 		maksymalneZdrowie = (int)zdrowie;
 		// As StanPaska.Wlacz: the player's own get a bar at once, others when seen (Dostrzezony).
-		if (StanPaska.spr && ((Object)this).name.Substring(0, 1) == "1")
+		if (StanPaska.spr && name.Substring(0, 1) == "1")
 		{
-			((Dane)((Component)this).GetComponent(typeof(Dane))).PokazStatus((Panel)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
+			PokazStatus((Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
 		}
 	}
 
@@ -48,8 +48,8 @@ public class Dane : MonoBehaviour
 		obrazek.sizeDelta = rozmiar;
 		while ((bool)pasekZdrowia)
 		{
-			Vector3 pozycja = ((Component)this).transform.position;
-			((Transform)obrazek).position = new Vector3(pozycja.x, pozycja.y, z);
+			Vector3 pozycja = transform.position;
+			obrazek.position = new Vector3(pozycja.x, pozycja.y, z);
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -60,9 +60,9 @@ public class Dane : MonoBehaviour
 		// Fraction of starting health, e.g. 30 of 120 gives 0.25: bar at quarter width, colour
 		// mostly red.
 		float z = zdrowie / maksymalneZdrowie;
-		Vector3 skala = ((Transform)obrazek).localScale;
+		Vector3 skala = obrazek.localScale;
 		skala.x = z;
-		((Transform)obrazek).localScale = skala;
+		obrazek.localScale = skala;
 		pasekZdrowia.color = new Color((1 - z), z, 0, 1);
 	}
 
@@ -79,12 +79,12 @@ public class Dane : MonoBehaviour
 				zakonczono = true;
 				// The third character of the name selects the kind: "B" is a building, anything
 				// else is handled as a unit.
-				if (((Object)this).name.Substring(2, 1) != "B")
+				if (name.Substring(2, 1) != "B")
 					ZniszczJednostka();
 				else
 					ZniszczBudynek();
 			}
-			else if (!spr && ((Object)this).name.Substring(2, 1) == "J")
+			else if (!spr && name.Substring(2, 1) == "J")
 			{
 				this.StartCoroutine_Auto(Szukaj());
 			}
@@ -96,20 +96,20 @@ public class Dane : MonoBehaviour
 	public virtual IEnumerator Szukaj()
 	{
 		//Jeżeli stoi w miejscu i jego celem jest neutralny obiekt
-		AI ai = (AI)((Component)this).GetComponent(typeof(AI));
+		AI ai = (AI)GetComponent(typeof(AI));
 		// Searches only while standing still and targeting a neutral object.
-		if (!ai.ruch && ((Component)ai.cel).tag == "Neutralne")
+		if (!ai.ruch && ai.cel.tag == "Neutralne")
 		{
 			spr = true;
-			CircleCollider2D kolider = (CircleCollider2D)((Component)((Component)this).transform.Find("PoszukujWroga")).GetComponent(typeof(CircleCollider2D));
+			CircleCollider2D kolider = (CircleCollider2D)transform.Find("PoszukujWroga").GetComponent(typeof(CircleCollider2D));
 			//Zwiększa na czas szukania
 			kolider.radius = kolider.radius * 2;
-			PoszukujWroga poszukujWroga = (PoszukujWroga)((Component)((Component)this).transform.Find("PoszukujWroga")).GetComponent(typeof(PoszukujWroga));
+			PoszukujWroga poszukujWroga = (PoszukujWroga)transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga));
 			int j = 0;
 			// Waits up to 90 frames for the target to change to a non-neutral one.
 			while (j < 90)
 			{
-				if (((Component)ai.cel).tag != "Neutralne")
+				if (ai.cel.tag != "Neutralne")
 				{
 					break;
 				}
@@ -119,8 +119,8 @@ public class Dane : MonoBehaviour
 			if (j == 90)
 			{
 				// Random.Range with ints excludes the upper bound, so each offset is -1 or 0.
-				Vector3 nowaPozycja = ((Component)this).transform.position + (Vector3)new Vector2(Random.Range(-1, 1), Random.Range(-1, 1));
-				if (!((Siatka)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Siatka))).KonkretnaPozycja(nowaPozycja))
+				Vector3 nowaPozycja = transform.position + new Vector3(Random.Range(-1, 1), Random.Range(-1, 1));
+				if (!((Siatka)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Siatka))).KonkretnaPozycja(nowaPozycja))
 					ai.znajdzCel.cel.position = nowaPozycja;
 			}
 			// Restores the radius doubled above.
@@ -133,53 +133,53 @@ public class Dane : MonoBehaviour
 	{
 		// Tags "0" and "1" have no SI controller; for others the freed queue slot gets its value
 		// back.
-		if (((Component)this).tag != "1" && ((Component)this).tag != "0")
+		if (tag != "1" && tag != "0")
 		{
-			SI controller = (SI)((Component)UnityEngine.GameObject.FindGameObjectWithTag("Surowce").transform.Find(((Component)this).tag)).GetComponent(typeof(SI));
+			SI controller = (SI)GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag).GetComponent(typeof(SI));
 			controller.kolejkaJednostki[kolejkaMiejsce] = kolejkaWartosc;
 			// Queue value 0 marks a worker, anything else a soldier.
 			if (kolejkaWartosc == 0)
-				controller.listaRobotnikow.Remove(((Component)this).gameObject);
+				controller.listaRobotnikow.Remove(gameObject);
 			else
-				controller.ZwolnijZolnierz(((Component)this).gameObject);
+				controller.ZwolnijZolnierz(gameObject);
 		}
-		Transform modelNaCzesci = ((Component)this).transform.Find("Model");
+		Transform modelNaCzesci = transform.Find("Model");
 		// "H" units keep their own model as the corpse; others move the model under a spawned
 		// corpse object.
-		if (((Object)this).name.Substring(2, 1) == "H")
+		if (name.Substring(2, 1) == "H")
 		{
 			modelNaCzesci.parent = null;
-			((Component)modelNaCzesci).gameObject.AddComponent(typeof(Zwloki));
+			modelNaCzesci.gameObject.AddComponent(typeof(Zwloki));
 		}
 		else
 		{
-			GameObject trupek = (GameObject)Object.Instantiate(Zasoby.trup, ((Component)this).transform.position + ((Component)this).transform.right * -0.15f, ((Component)this).transform.rotation);
+			GameObject trupek = (GameObject)Object.Instantiate(Zasoby.trup, transform.position + transform.right * -0.15f, transform.rotation);
 			modelNaCzesci.parent = trupek.transform;
-			((Object)trupek).name = ((Object)modelNaCzesci).name;
+			trupek.name = modelNaCzesci.name;
 			((Zwloki)trupek.GetComponent(typeof(Zwloki))).enabled = true;
 		}
-		AI ai = (AI)((Component)this).GetComponent(typeof(AI));
+		AI ai = (AI)GetComponent(typeof(AI));
 		ai.model.Play("Szkielet|death");
-		Object.Destroy(((Component)ai.znajdzCel.cel).gameObject);
-		Object.Destroy(((Component)this).gameObject);
+		Object.Destroy(ai.znajdzCel.cel.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	public virtual void ZniszczBudynek()
 	{
-		Transform budyneczki = UnityEngine.GameObject.FindGameObjectWithTag("Surowce").transform.Find(((Component)this).tag);
+		Transform budyneczki = GameObject.FindGameObjectWithTag("Surowce").transform.Find(tag);
 		// Tag "1" skips the queue and alarm but still updates owned buildings.
-		if (((Component)this).tag != "1")
+		if (tag != "1")
 		{
-			((SI)((Component)budyneczki).GetComponent(typeof(SI))).kolejkaBudynki[kolejkaMiejsce] = kolejkaWartosc;
-			((SI)((Component)budyneczki).GetComponent(typeof(SI))).Alarm(((Component)this).transform.position);
+			((SI)budyneczki.GetComponent(typeof(SI))).kolejkaBudynki[kolejkaMiejsce] = kolejkaWartosc;
+			((SI)budyneczki.GetComponent(typeof(SI))).Alarm(transform.position);
 		}
-		((Surowce)((Component)budyneczki).GetComponent(typeof(Surowce))).PosiadaneBudynki(((Component)this).gameObject);
-		Object.Destroy(((Component)this).gameObject);
+		((Surowce)budyneczki.GetComponent(typeof(Surowce))).PosiadaneBudynki(gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	public virtual void OnDestroy()
 	{
 		if ((bool)pasekZdrowia)
-			Object.Destroy(((Component)pasekZdrowia.rectTransform).gameObject);
+			Object.Destroy(pasekZdrowia.rectTransform.gameObject);
 	}
 }

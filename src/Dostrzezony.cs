@@ -16,7 +16,7 @@ public class Dostrzezony : MonoBehaviour
 
 	public virtual void Start()
 	{
-		ai = (AI)((Component)this).GetComponent(typeof(AI));
+		ai = (AI)GetComponent(typeof(AI));
 	}
 
 	public virtual IEnumerator Rozpocznij()
@@ -27,7 +27,7 @@ public class Dostrzezony : MonoBehaviour
 			model[i].layer = 0;
 		ai.MapkaWznow();
 		yield return new WaitForEndOfFrame();
-		if ((bool)ai.znacznik && ((Object)this).name.Substring(2, 1) == "J")
+		if ((bool)ai.znacznik && name.Substring(2, 1) == "J")
 		{
 			// The marker is blown up to ten times its scale, then shrinks by a tenth each frame
 			// over 90 frames.
@@ -39,7 +39,7 @@ public class Dostrzezony : MonoBehaviour
 				{
 					break;
 				}
-				ai.znacznik.localScale = ai.znacznik.localScale - (Vector3)new Vector2(j, j);
+				ai.znacznik.localScale = ai.znacznik.localScale - new Vector3(j, j);
 				yield return new WaitForEndOfFrame();
 			}
 		}
@@ -55,7 +55,7 @@ public class Dostrzezony : MonoBehaviour
 		}
 		if (StanPaska.spr && ilosc == 0)
 		{
-			((Dane)((Component)this).GetComponent(typeof(Dane))).PokazStatus((Panel)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
+			((Dane)GetComponent(typeof(Dane))).PokazStatus((Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel)));
 		}
 		ilosc++;
 	}
@@ -66,13 +66,13 @@ public class Dostrzezony : MonoBehaviour
 		// Hides the unit and removes the marker once the last observer leaves.
 		if (ilosc == 0 && (bool)ai && (bool)ai.znacznik)
 		{
-			Object.Destroy(((Component)ai.znacznik).gameObject);
+			Object.Destroy(ai.znacznik.gameObject);
 			for (int i = 0; i < model.Length; i++)
 				model[i].layer = 14;
 		}
 		if (StanPaska.spr && ilosc == 0)
 		{
-			((Dane)((Component)this).GetComponent(typeof(Dane))).OnDestroy();
+			((Dane)GetComponent(typeof(Dane))).OnDestroy();
 		}
 	}
 }

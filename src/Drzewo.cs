@@ -35,7 +35,7 @@ public class Drzewo : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		for(int i=12;i>0;i--){
-			(model as Transform).rotation = Quaternion.Euler(y*i,x*i,0);
+			model.rotation = Quaternion.Euler(y*i,x*i,0);
 			yield return new WaitForEndOfFrame();
 		}
 		spr = false;

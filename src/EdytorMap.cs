@@ -99,7 +99,7 @@ public class EdytorMap : MonoBehaviour
 			{
 				pola[a, i] = (GameObject)Instantiate(
 					poleBudowa,
-					new Vector2((float)a, (float)i),
+					new Vector2(a, i),
 					Quaternion.identity
 				);
 				pola[a, i].transform.parent = mapaPola.transform;
@@ -180,7 +180,7 @@ public class EdytorMap : MonoBehaviour
 						// pass, so the next one moves up to index 0.
 						Transform transform2 = transform.GetChild(0).gameObject.transform;
 						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
-						if (vector2.x < 0 || vector2.x >= (float)rozmiarMapy.x || vector2.y < 0 || vector2.y >= (float)rozmiarMapy.y)
+						if (vector2.x < 0 || vector2.x >= rozmiarMapy.x || vector2.y < 0 || vector2.y >= rozmiarMapy.y)
 						{
 							// Detached before Destroy because Destroy is deferred to frame end;
 							// otherwise GetChild(0) would return this piece again.
@@ -210,7 +210,7 @@ public class EdytorMap : MonoBehaviour
 						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
 						// An object is placed only inside the map and where no collider sits.
 						// Brush colliders are off, so the brush never blocks itself.
-						if (!Physics2D.OverlapPoint(transform2.position) && !(vector2.x < 0) && !(vector2.x >= (float)rozmiarMapy.x) && !(vector2.y < 0) && !(vector2.y >= (float)rozmiarMapy.y))
+						if (!Physics2D.OverlapPoint(transform2.position) && !(vector2.x < 0) && !(vector2.x >= rozmiarMapy.x) && !(vector2.y < 0) && !(vector2.y >= rozmiarMapy.y))
 						{
 							transform2.parent = mapaObiekty.transform;
 							// Names starting with "0" get a random suffix from -1000 to 999.

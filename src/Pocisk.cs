@@ -32,7 +32,7 @@ public class Pocisk : MonoBehaviour
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
 		// Only the assigned target takes damage; other colliders crossed on the way are ignored.
-		if ((cel ? true : false) && other.transform == cel.transform) {
+		if (cel && other.transform == cel.transform) {
 			((Dane)other.GetComponent(typeof(Dane))).Zaatakowano(obrazenia);
 			Zniszcz();
 		}
@@ -151,10 +151,10 @@ public class PociskZasieg : MonoBehaviour
 	
 	public virtual void Wybuch()
 	{
-		GameObject w = ((GameObject)Instantiate(wybuch, transform.position, Quaternion.identity));
+		GameObject w = (GameObject)Instantiate(wybuch, transform.position, Quaternion.identity);
 		w.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
-		(w.GetComponent<AudioSource>()).volume = 1 - Vector2.Distance(Panel.kamera.position + (Vector3)new Vector2(0, 8), transform.position) / 15;
-		(w.GetComponent<AudioSource>()).Play();
+		w.GetComponent<AudioSource>().volume = 1 - Vector2.Distance(Panel.kamera.position + new Vector3(0, 8), transform.position) / 15;
+		w.GetComponent<AudioSource>().Play();
 	}
 	
 	public virtual void Aplikuj(float obr, Vector3 ce)
@@ -229,7 +229,7 @@ public class PoszukujWroga : MonoBehaviour
 					ai.ruch = true;
 					ai.model.Play("Szkielet|walk");
 				}
-				if ((najblizszyCel ? true : false)) {
+				if (najblizszyCel) {
 					ai.cel = najblizszyCel;
 				}
 			}

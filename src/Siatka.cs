@@ -220,7 +220,7 @@ public class Siatka : MonoBehaviour
 		if (jednostka.layer == 11)
 		{
 
-			((ZnajdzCel)((Component)jednostka.transform.Find("ZnajdzCel")).GetComponent(typeof(ZnajdzCel))).Sciezka(new Vector2[] {cel},1);
+			((ZnajdzCel)jednostka.transform.Find("ZnajdzCel").GetComponent(typeof(ZnajdzCel))).Sciezka(new Vector2[] {cel},1);
 		}
 		else
 		{

@@ -245,14 +245,14 @@ public class SzkolenieJednostek : MonoBehaviour
 		transform.SetParent(this.transform.parent);
 		// Each slot's counter sits 113 units right of the previous one, so slot 2 is at x -64.
 		transform.localPosition = new Vector2((float)(-290 + 113 * q), (float)(-330));
-		this.teksty[q] = (Text)((Component)transform).GetComponent(typeof(Text));
+		this.teksty[q] = (Text)transform.GetComponent(typeof(Text));
 		// The shared progress text is created once, beside the first slot that gets a counter.
 		if (!(bool)this.teksty[this.id])
 		{
 			transform = ((GameObject)Instantiate(this.tekst, (Vector3)Vector2.zero, Quaternion.identity)).transform;
 			transform.SetParent(this.transform.parent);
 			transform.localPosition = new Vector2((float)(-326 + 113 * q), (float)(-301));
-			this.teksty[this.id] = (Text)((Component)transform).GetComponent(typeof(Text));
+			this.teksty[this.id] = (Text)transform.GetComponent(typeof(Text));
 		}
 	}
 

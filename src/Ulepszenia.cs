@@ -178,7 +178,7 @@ public class Ulepszenia : MonoBehaviour
 		this.blokada[id] = true;
 		Transform transform = ((GameObject)Instantiate(this.tekst.gameObject, (Vector3)Vector2.zero, Quaternion.identity)).transform;
 		transform.SetParent(this.transform.parent);
-		tekst = (Text)((Component)transform).GetComponent(typeof(Text));
+		tekst = (Text)transform.GetComponent(typeof(Text));
 		tekst.text = string.Empty;
 	}
 

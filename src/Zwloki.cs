@@ -28,7 +28,7 @@ public class Zwloki : MonoBehaviour
 	public virtual IEnumerator Bohater()
 	{
 		yield return new WaitForSeconds(2);
-		((Animation)this.transform.GetChild(0).GetComponent<Animation>()).Play("Szkielet|dissipate");
+		this.transform.GetChild(0).GetComponent<Animation>().Play("Szkielet|dissipate");
 		yield return new WaitForSeconds(1.25f);
 		Destroy(this.gameObject);
 	}
