@@ -7,10 +7,6 @@ public class DalekiZasieg : MonoBehaviour
 {
 	public GameObject pocisk = null;
 	private AI ai = null;
-	public DalekiZasieg()
-	{
-	}
-
 	public virtual void Start()
 	{
 		// Looks up AI on the parent transform, so this trigger collider must sit on a child of the

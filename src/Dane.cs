@@ -17,10 +17,6 @@ public class Dane : MonoBehaviour
 	private int maksymalneZdrowie = 0;
 	private bool spr = false;
 	private bool zakonczono = false;
-	public Dane()
-	{
-	}
-
 	public virtual void Start()
 	{
 		maksymalneZdrowie = (int)zdrowie;
@@ -86,7 +82,7 @@ public class Dane : MonoBehaviour
 			}
 			else if (!spr && name.Substring(2, 1) == "J")
 			{
-				this.StartCoroutine_Auto(Szukaj());
+				StartCoroutine(Szukaj());
 			}
 			if ((bool)pasekZdrowia)
 				UaktualnijStatus();

@@ -10,10 +10,6 @@ public class Dostrzezony : MonoBehaviour
 	[HideInInspector()]
 	public int ilosc = 0;
 	private bool spr = false;
-	public Dostrzezony()
-	{
-	}
-
 	public virtual void Start()
 	{
 		ai = (AI)GetComponent(typeof(AI));

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -215,10 +214,7 @@ public class EdytorMap : MonoBehaviour
 							transform2.parent = mapaObiekty.transform;
 							// Names starting with "0" get a random suffix from -1000 to 999.
 							if (transform2.name.Substring(0, 1) == "0")
-								transform2.name = RuntimeServices.op_Addition(
-									transform2.name,
-									UnityEngine.Random.Range(-1000, 1000)
-								);
+								transform2.name += UnityEngine.Random.Range(-1000, 1000);
 							if (transform2.GetComponent<BoxCollider2D>())
 								transform2.GetComponent<BoxCollider2D>().enabled = true;
 							LustroObiekty(transform2.gameObject);

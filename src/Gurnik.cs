@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -13,10 +13,6 @@ public class Pocisk : MonoBehaviour
 	[HideInInspector]
 	public float obrazenia;
 	
-	public Pocisk()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		// A projectile with exactly one child uses the first child for aiming; otherwise the whole
@@ -104,10 +100,6 @@ public class PociskZasieg : MonoBehaviour
 	public float obrazenia;
 
 	private bool spr;
-	
-	public PociskZasieg()
-	{
-	}
 	
 	public virtual IEnumerator Start()
 	{
@@ -240,10 +232,6 @@ public class PoszukujWroga : MonoBehaviour
 [System.Serializable]
 public class Robotnik : MonoBehaviour
 {
-	public Robotnik()
-	{
-	}
-	
 	public virtual void Start()
 	{}
 	
@@ -256,10 +244,6 @@ public class RzucanieEfektow : MonoBehaviour
 	public GameObject efekt;
 
 	private AI ai;
-	
-	public RzucanieEfektow()
-	{
-	}
 	
 	public virtual void Start()
 	{

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-[global::System.Serializable]
+[System.Serializable]
 public class SI : MonoBehaviour
 {
 	public int[] kolejkaBudynki;
 
 	public int[] kolejkaJednostki;
 
-	[global::UnityEngine.HideInInspector]
+	[HideInInspector]
 	public Vector2 miejsceBudowy;
 
 	private bool alarm;
@@ -42,13 +42,13 @@ public class SI : MonoBehaviour
 
 	private Surowce surowce;
 
-	[global::UnityEngine.HideInInspector]
+	[HideInInspector]
 	public List<GameObject> armia;
 
-	[global::UnityEngine.HideInInspector]
+	[HideInInspector]
 	public List<GameObject> wladanaArmia;
 
-	[global::UnityEngine.HideInInspector]
+	[HideInInspector]
 	public List<GameObject> listaRobotnikow;
 
 	public SI()
@@ -73,7 +73,7 @@ public class SI : MonoBehaviour
 		kopalnia = NajblizszyTag("Kopalnia", miejsceBudowy);
 		Transform pozycjeMapa = GameObject.Find("Mapa/Pozycje").transform;
 		Vector2[] chwilowo = new Vector2[pozycjeMapa.childCount];
-		int numer = default(int);
+		int numer = 0;
 		int i = 0;
 		while (i < chwilowo.Length)
 		{
@@ -91,7 +91,7 @@ public class SI : MonoBehaviour
 		i = 0;
 		while (i < chwilowo.Length)
 		{
-			if (chwilowo[i] != default(Vector2))
+			if (chwilowo[i] != Vector2.zero)
 			{
 				punktDocelowy[numer] = chwilowo[i];
 				numer++;
@@ -255,12 +255,11 @@ public class SI : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Rozbudowa()
 	{
-		int miejsce = default(int);
-		int liczba = default(int);
-		Vector2 pozycja = default(Vector2);
+		int miejsce = 0;
+		int liczba = 0;
+		Vector2 pozycja = Vector2.zero;
 		int i = 0;
-		bool spr;
-		spr = default(bool);
+		bool spr = false;
 		GameObject robotnik = null;
 		while (true)
 		{
@@ -293,8 +292,7 @@ public class SI : MonoBehaviour
 			// rozmiar 3.5, which is checked as 3.
 			float rozmiar = kosztBudowli[liczba].z + 1.5f;
 			float odleglosc = rozmiar;
-			bool zakoncz;
-			zakoncz = default(bool);
+			bool zakoncz = false;
 			while (true)
 			{
 				// Tries 8 directions around miejsceBudowy, then moves one unit further out each
@@ -417,7 +415,7 @@ public class SI : MonoBehaviour
 
 	public virtual IEnumerator Szkolenie()
 	{
-		int jednostka = default(int);
+		int jednostka = 0;
 		while (true)
 		{
 			yield return new WaitForSeconds(1);
@@ -692,8 +690,7 @@ public class SI : MonoBehaviour
 	public virtual void OdnajdzDrzewo()
 	{
 		GameObject najblizsze = null;
-		float odleglosc;
-		odleglosc = default(float);
+		float odleglosc = 0;
 		float minimum = 1000f;
 		// Only trees closer than 1000 units are considered.
 		GameObject[] drzewa = GameObject.FindGameObjectsWithTag("Drzewo");
@@ -736,8 +733,7 @@ public class SI : MonoBehaviour
 	public virtual Vector3 Wyprawa(Vector2 pozycja)
 	{
 		float odstep = 1.5f;
-		Vector3 srodek;
-		srodek = default(Vector3);
+		Vector3 srodek = Vector3.zero;
 		float rozstaw = 1.1f;
 		List<GameObject> grupaPierwsza = new List<GameObject>();
 		List<GameObject> grupaDruga = new List<GameObject>();
@@ -766,9 +762,8 @@ public class SI : MonoBehaviour
 		liczebnosc[0] = grupaPierwsza.Count;
 		liczebnosc[1] = grupaDruga.Count;
 		liczebnosc[2] = grupaTrzecia.Count;
-		int przesuniecie;
-		przesuniecie = default(int);
-		int liczbaGrup = default(int);
+		int przesuniecie = 0;
+		int liczbaGrup = 0;
 		if (!(liczebnosc[0] <= 0))
 		{
 			liczbaGrup = 1;
@@ -796,7 +791,7 @@ public class SI : MonoBehaviour
 			kat = Mathf.Atan2(wektor.y, wektor.x) * 57.29578f;
 			kierunek.rotation = Quaternion.AngleAxis(kat, Vector3.forward);
 		}
-		bool opoznienie = default(bool);
+		bool opoznienie = false;
 		// If the first group is farther from the target than the second (or third) group, the
 		// other groups start 2 and 4 seconds later.
 		if (!(liczebnosc[0] <= 0))
@@ -934,9 +929,5 @@ public class SI : MonoBehaviour
 				: new Vector2(rozmiar, -rozmiar)
 				: new Vector2(rozmiar, 0)
 				: new Vector2(rozmiar, rozmiar);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;using System.Linq;using UnityEngine;
 using UnityEngine.UI;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class SzkolenieJednostek : MonoBehaviour
@@ -267,9 +265,5 @@ public class SzkolenieJednostek : MonoBehaviour
 			}
 		}
 		panel.ogranicz = false;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

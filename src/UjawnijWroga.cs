@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class UjawnijWroga : MonoBehaviour
@@ -56,9 +54,5 @@ public class UjawnijWroga : MonoBehaviour
 			}
 		}
 		widziani.Clear();
-	}
-
-	public virtual void Main()
-	{
 	}
 }

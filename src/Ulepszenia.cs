@@ -1,8 +1,6 @@
 using System;
 using System.Text;using System.Linq;using UnityEngine;
 using UnityEngine.UI;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Ulepszenia : MonoBehaviour
@@ -186,9 +184,5 @@ public class Ulepszenia : MonoBehaviour
 	{
 		Destroy(tekst.gameObject);
 		panel.ogranicz = false;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class WartoscSurowca : MonoBehaviour
@@ -16,9 +14,5 @@ public class WartoscSurowca : MonoBehaviour
 	public virtual void OnDestroy()
 	{
 		((Surowce)GameObject.FindGameObjectWithTag("Surowce").transform.Find(this.tag).GetComponent(typeof(Surowce))).StanMaksymalnaZywnosc(-wartosc);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

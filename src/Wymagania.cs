@@ -1,7 +1,5 @@
 using System;
 using System.Text;using System.Linq;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Wymagania : MonoBehaviour
@@ -50,9 +48,5 @@ public class Wymagania : MonoBehaviour
 			}
 		}
 		return succes != 0;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ZZZ : MonoBehaviour
@@ -22,10 +20,6 @@ public class ZZZ : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

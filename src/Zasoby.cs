@@ -1,7 +1,5 @@
 using System;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Zasoby : MonoBehaviour
@@ -14,8 +12,4 @@ public class Zasoby : MonoBehaviour
 
 	[NonSerialized]
 	public static GameObject trup;
-
-	public virtual void Main()
-	{
-	}
 }

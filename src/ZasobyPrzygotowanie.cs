@@ -1,7 +1,5 @@
 using System;
 using System.Text;using System.Linq;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ZasobyPrzygotowanie : MonoBehaviour
@@ -20,9 +18,5 @@ public class ZasobyPrzygotowanie : MonoBehaviour
 		Zasoby.trup = this.trup;
 		// Its job ends after copying the prefabs into the static fields.
 		Destroy(this);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

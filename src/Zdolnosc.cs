@@ -1,14 +1,8 @@
 using System;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Zdolnosc : MonoBehaviour
 {
 	public GameObject oknoZdolnosci;
-
-	public virtual void Main()
-	{
-	}
 }

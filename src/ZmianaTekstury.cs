@@ -1,7 +1,5 @@
 using System;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ZmianaTekstury : MonoBehaviour
@@ -18,9 +16,5 @@ public class ZmianaTekstury : MonoBehaviour
 			this.transform.GetComponent<Renderer>().material.mainTexture = this.tekstura[tag];
 		}
 		Destroy(this);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

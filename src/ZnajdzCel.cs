@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ZnajdzCel : MonoBehaviour
@@ -87,9 +85,5 @@ public class ZnajdzCel : MonoBehaviour
 		ai.cel = cel;
 		// Waypoint 0 is already the target, so stepping starts at index 1.
 		this.liczba = 1;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class Zwloki : MonoBehaviour
@@ -56,9 +54,5 @@ public class Zwloki : MonoBehaviour
 		((BoxCollider2D)this.GetComponent(typeof(BoxCollider2D))).enabled = true;
 		yield return new WaitForSeconds(30);
 		Destroy(this.gameObject);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -188,7 +188,6 @@ namespace UnityEngine
 
 		/// <summary>Runs the routine at once up to its first yield.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.Uruchom(this, routine);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
 		/// <summary>Runs this behaviour's method of that name as a routine, which StopCoroutine(string) can stop.</summary>
 		public Coroutine StartCoroutine(string methodName, object value)
