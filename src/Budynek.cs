@@ -91,9 +91,8 @@ public class Budynek : MonoBehaviour
 
             GameObject obiekt = (GameObject)Instantiate(szkolenia[(int)liczba], transform.position - new Vector3(0, 1), Quaternion.identity);
             // The unit keeps the prefab's z instead of the building's.
-            float a = szkolenia[(int)liczba].transform.position.z;
             var q = obiekt.transform.position;
-            q.z = a;
+            q.z = szkolenia[(int)liczba].transform.position.z;
             obiekt.transform.position = q;  //odpowiednio podnies jednostke wzgledem puntku na ktorym jest budynek
             obiekt.name = tag + obiekt.name;    //nadaj jenostce unikalnosc
             obiekt.tag = tag;   //nadaj jednostce konkretnego gracza

@@ -100,7 +100,6 @@ public class Dane : MonoBehaviour
 			CircleCollider2D kolider = (CircleCollider2D)transform.Find("PoszukujWroga").GetComponent(typeof(CircleCollider2D));
 			//Zwiększa na czas szukania
 			kolider.radius = kolider.radius * 2;
-			PoszukujWroga poszukujWroga = (PoszukujWroga)transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga));
 			int j = 0;
 			// Waits up to 90 frames for the target to change to a non-neutral one.
 			while (j < 90)

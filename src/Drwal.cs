@@ -147,7 +147,6 @@ public class Drwal : MonoBehaviour {
 		Vector2 miejsce = new Vector2();
 		Vector3 pozycja = transform.position;
 		float odleglosc = Mathf.Infinity;
-		string indetyfikator = transform.parent.tag;
 	
 		foreach(GameObject magazyn in surowce.posiadaneBudynkiSurowce){								// PRZELICZENIE POPRZECH DISTANCE MAGAZYNOW GRACZA
 			float analiza = Vector2.Distance(pozycja,magazyn.transform.position);					// ODLEGLOSC Z ALGORYTMU

@@ -50,8 +50,6 @@ public class EdytorMap : MonoBehaviour
 
 	public UnityEngine.UI.Image poleZaznaczenia;
 
-	private Vector2 staraPozycja;
-
 	private int staryObiekt;
 
 	private int staryRozmiar;
@@ -88,10 +86,7 @@ public class EdytorMap : MonoBehaviour
 		mapaPola.transform.parent = mapa.transform;
 		rodzic = new GameObject();
 		rodzic.name = "Rodzic";
-		pola = (GameObject[,])Array.CreateInstance(
-			typeof(GameObject),
-			new int[2] { (int)rozmiarMapy.x, (int)rozmiarMapy.y }
-		);
+		pola = new GameObject[(int)rozmiarMapy.x, (int)rozmiarMapy.y];
 		for (int a = 0; a < rozmiarMapy.x; a++)
 		{
 			for (int i = 0; i < rozmiarMapy.y; i++)

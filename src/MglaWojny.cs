@@ -4,7 +4,6 @@ using System.Collections;
 
 [System.Serializable]
 public class MglaWojny : MonoBehaviour {
-	private Transform kamera;
 	private List<Transform> lista = new List<Transform>();
 
 	public void Start(){
@@ -22,7 +21,7 @@ public class MglaWojny : MonoBehaviour {
 
 		while (true) {
 			Vector2 punktPoczatkowy = dziecko.position;
-			bool[,] piksel = new bool[42,75];
+			bool[,] piksel = new bool[tekstura.height,tekstura.width];
 			float czas = 0.075f;
 
 			foreach(Transform obiekt in lista){
@@ -49,9 +48,9 @@ public class MglaWojny : MonoBehaviour {
 				int widocznosc = int.Parse (obiekt.name.Substring (5, 1)) * 2 + 10;
 				int spaw=0;
 				for(float i=odleglosc.y-widocznosc;i<odleglosc.y+widocznosc;i++){
-					if(i>=0 && i<42)
+					if(i>=0 && i<tekstura.height)
 						for(float j=-spaw+odleglosc.x;j<=spaw+odleglosc.x;j++)
-						if(j>=0 && j<75 && !piksel[(int)i,(int)j])
+						if(j>=0 && j<tekstura.width && !piksel[(int)i,(int)j])
 							piksel[(int)i,(int)j]=true;
 					if(i<odleglosc.y)spaw++;
 					else spaw--;
@@ -62,11 +61,10 @@ public class MglaWojny : MonoBehaviour {
 			
 			if(czas!=0){
 				Color32[] kolor = new Color32[ilosc];
-				for(int i=0;i<42;i++)
-					for(int j=0;j<75;j++){
-						float id=j+75*i;
+				for(int i=0;i<tekstura.height;i++)
+					for(int j=0;j<tekstura.width;j++){
 						if(!piksel[i,j])
-							kolor[(int)id].a=204;
+							kolor[j+tekstura.width*i].a=204;
 					}
 				
 				tekstura.SetPixels32(kolor);

@@ -26,8 +26,6 @@ public class SI : MonoBehaviour
 
 	private Vector3[] kosztJednostki;
 
-	private bool odnajdywanieDrzewa;
-
 	private Vector2[] punktDocelowy;
 
 	private Vector2 punktZborny;
@@ -787,8 +785,7 @@ public class SI : MonoBehaviour
 		float kat;
 		if (wektor != Vector2.zero)
 		{
-			// 57.29578 converts radians to degrees.
-			kat = Mathf.Atan2(wektor.y, wektor.x) * 57.29578f;
+			kat = Mathf.Atan2(wektor.y, wektor.x) * Mathf.Rad2Deg;
 			kierunek.rotation = Quaternion.AngleAxis(kat, Vector3.forward);
 		}
 		bool opoznienie = false;

@@ -12,7 +12,6 @@ public class ZasobyPrzygotowanie : MonoBehaviour
 
 	public virtual void Start()
 	{
-		Zasoby zasoby = (Zasoby)this.GetComponent(typeof(Zasoby));
 		Zasoby.budowa = this.budowa;
 		Zasoby.pien = this.pien;
 		Zasoby.trup = this.trup;

@@ -70,10 +70,9 @@ public class ZnajdzCel : MonoBehaviour
 	{
 		// Only the first i entries are used; zero vectors are skipped and stay as zero in the
 		// path.
-		int size = i;
-		this.droga = new Vector2[size];
+		this.droga = new Vector2[i];
 		int j = 0;
-		for (; j < size; j++)
+		for (; j < i; j++)
 		{
 			if (sciezki[j] != Vector2.zero)
 			{

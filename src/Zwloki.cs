@@ -42,10 +42,9 @@ public class Zwloki : MonoBehaviour
 			// is removed.
 			while (i < 25)
 			{
-				float z = dziecko.transform.position.z + 0.025f;
-				Vector3 vector3Var = dziecko.transform.position;
-				vector3Var.z = z;
-				dziecko.transform.position = vector3Var;
+				Vector3 pozycja = dziecko.transform.position;
+				pozycja.z += 0.025f;
+				dziecko.transform.position = pozycja;
 				yield return new WaitForSeconds(0.1f);
 				i += 1;
 			}
