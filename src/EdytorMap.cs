@@ -110,7 +110,7 @@ public class EdytorMap : MonoBehaviour
 	{
 		// Depth 10 matches the camera at z = -10, so the point falls on the z = 0 plane of the
 		// tiles. Rounding then snaps it to a cell.
-		Vector3 vector = Camera.main.ScreenToWorldPoint(
+		Vector3 punkt = Camera.main.ScreenToWorldPoint(
 			new Vector3(
 				Input.mousePosition.x,
 				Input.mousePosition.y,
@@ -118,8 +118,8 @@ public class EdytorMap : MonoBehaviour
 			)
 		);
 		pozycjaMyszki = new Vector2(
-			Mathf.Round(vector.x),
-			Mathf.Round(vector.y)
+			Mathf.Round(punkt.x),
+			Mathf.Round(punkt.y)
 		);
 	}
 
@@ -137,15 +137,15 @@ public class EdytorMap : MonoBehaviour
 			Zapisz();
 		Skrot();
 		// Pan speed follows zoom. Size 20 moves 0.5 units per frame at full axis input.
-		float num = Camera.main.orthographicSize / 40;
+		float predkosc = Camera.main.orthographicSize / 40;
 		transform.position = new Vector3(
-			transform.position.x + Input.GetAxis("Horizontal") * num,
+			transform.position.x + Input.GetAxis("Horizontal") * predkosc,
 			transform.position.y,
 			transform.position.z
 		);
 		transform.position = new Vector3(
 			transform.position.x,
-			transform.position.y + Input.GetAxis("Vertical") * num,
+			transform.position.y + Input.GetAxis("Vertical") * predkosc,
 			transform.position.z
 		);
 	}
@@ -163,60 +163,60 @@ public class EdytorMap : MonoBehaviour
 			rodzic.transform.position = pozycjaMyszki;
 			if (Input.GetMouseButton(0))
 			{
-				Transform transform = rodzic.transform;
+				Transform pedzel = rodzic.transform;
 				// All pieces are clones of one prefab, so the first child's tag tells tiles from
 				// objects.
-				if (transform.GetChild(0).tag == "Neutralne")
+				if (pedzel.GetChild(0).tag == "Neutralne")
 				{
 					for (int i = 0; i < liczba; i++)
 					{
 						// Always child 0. Each piece is reparented or detached before the next
 						// pass, so the next one moves up to index 0.
-						Transform transform2 = transform.GetChild(0).gameObject.transform;
-						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
-						if (vector2.x < 0 || vector2.x >= rozmiarMapy.x || vector2.y < 0 || vector2.y >= rozmiarMapy.y)
+						Transform element = pedzel.GetChild(0).gameObject.transform;
+						Vector2 pozycja = new Vector2(element.position.x, element.position.y);
+						if (pozycja.x < 0 || pozycja.x >= rozmiarMapy.x || pozycja.y < 0 || pozycja.y >= rozmiarMapy.y)
 						{
 							// Detached before Destroy because Destroy is deferred to frame end;
 							// otherwise GetChild(0) would return this piece again.
-							transform2.parent = null;
-							Destroy(transform2.gameObject);
+							element.parent = null;
+							Destroy(element.gameObject);
 							continue;
 						}
 						// The old tile is removed and the brush piece takes its cell in pola, at z
 						// 0 instead of the preview's -0.01.
-						Destroy(pola[(int)vector2.x, (int)vector2.y].gameObject);
-						transform2.position = new Vector3(
-							transform2.position.x,
-							transform2.position.y,
+						Destroy(pola[(int)pozycja.x, (int)pozycja.y].gameObject);
+						element.position = new Vector3(
+							element.position.x,
+							element.position.y,
 							0
 						);
-						transform2.parent = mapaPola.transform;
-						transform2.name = "Pole";
-						pola[(int)vector2.x, (int)vector2.y] = transform2.gameObject;
-						Lustro(transform2.gameObject, vector2);
+						element.parent = mapaPola.transform;
+						element.name = "Pole";
+						pola[(int)pozycja.x, (int)pozycja.y] = element.gameObject;
+						Lustro(element.gameObject, pozycja);
 					}
 				}
 				else
 				{
 					for (int j = 0; j < liczba; j++)
 					{
-						Transform transform2 = transform.GetChild(0).gameObject.transform;
-						Vector2 vector2 = new Vector2(transform2.position.x, transform2.position.y);
+						Transform element = pedzel.GetChild(0).gameObject.transform;
+						Vector2 pozycja = new Vector2(element.position.x, element.position.y);
 						// An object is placed only inside the map and where no collider sits.
 						// Brush colliders are off, so the brush never blocks itself.
-						if (!Physics2D.OverlapPoint(transform2.position) && !(vector2.x < 0) && !(vector2.x >= rozmiarMapy.x) && !(vector2.y < 0) && !(vector2.y >= rozmiarMapy.y))
+						if (!Physics2D.OverlapPoint(element.position) && !(pozycja.x < 0) && !(pozycja.x >= rozmiarMapy.x) && !(pozycja.y < 0) && !(pozycja.y >= rozmiarMapy.y))
 						{
-							transform2.parent = mapaObiekty.transform;
+							element.parent = mapaObiekty.transform;
 							// Names starting with "0" get a random suffix from -1000 to 999.
-							if (transform2.name.Substring(0, 1) == "0")
-								transform2.name += UnityEngine.Random.Range(-1000, 1000);
-							if (transform2.GetComponent<BoxCollider2D>())
-								transform2.GetComponent<BoxCollider2D>().enabled = true;
-							LustroObiekty(transform2.gameObject);
+							if (element.name.Substring(0, 1) == "0")
+								element.name += UnityEngine.Random.Range(-1000, 1000);
+							if (element.GetComponent<BoxCollider2D>())
+								element.GetComponent<BoxCollider2D>().enabled = true;
+							LustroObiekty(element.gameObject);
 							continue;
 						}
-						transform2.parent = null;
-						Destroy(transform2.gameObject);
+						element.parent = null;
+						Destroy(element.gameObject);
 					}
 				}
 				// Every piece has left rodzic by now, so the brush is rebuilt.
@@ -250,21 +250,21 @@ public class EdytorMap : MonoBehaviour
 		}
 		int i = rozmiarPola / 2;
 		int w = 0;
-		GameObject gameObject = null;
+		GameObject element = null;
 		if (!gwiazda)
 		{
 			for (int q = -i; q < i + a; q++)
 			{
 				for (w = -i; w < i + a; w++)
 				{
-					gameObject = (GameObject)
+					element = (GameObject)
 						Instantiate(obiekty[wybranyObiekt], Vector2.zero, Quaternion.identity);
-					gameObject.transform.parent = rodzic.transform;
+					element.transform.parent = rodzic.transform;
 					// z -0.01 draws the preview in front of the tiles at z 0.
-					gameObject.transform.localPosition = new Vector3(q, w, -0.01f);
-					gameObject.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
-					if (gameObject.GetComponent<BoxCollider2D>() && gameObject.tag != "Neutralne")
-						gameObject.GetComponent<BoxCollider2D>().enabled = false;
+					element.transform.localPosition = new Vector3(q, w, -0.01f);
+					element.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
+					if (element.GetComponent<BoxCollider2D>() && element.tag != "Neutralne")
+						element.GetComponent<BoxCollider2D>().enabled = false;
 					liczba++;
 				}
 			}
@@ -275,13 +275,13 @@ public class EdytorMap : MonoBehaviour
 			{
 				for (int y = -w; y <= w; y++)
 				{
-					gameObject = (GameObject)
+					element = (GameObject)
 						Instantiate(obiekty[wybranyObiekt], Vector2.zero, Quaternion.identity);
-					gameObject.transform.parent = rodzic.transform;
-					gameObject.transform.localPosition = new Vector3(q, y, -0.01f);
-					gameObject.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
-					if (gameObject.GetComponent<BoxCollider2D>() && gameObject.tag != "Neutralne")
-						gameObject.GetComponent<BoxCollider2D>().enabled = false;
+					element.transform.parent = rodzic.transform;
+					element.transform.localPosition = new Vector3(q, y, -0.01f);
+					element.transform.rotation = obiekty[wybranyObiekt].transform.rotation;
+					if (element.GetComponent<BoxCollider2D>() && element.tag != "Neutralne")
+						element.GetComponent<BoxCollider2D>().enabled = false;
 					liczba++;
 				}
 				if (q < 0)
@@ -292,7 +292,7 @@ public class EdytorMap : MonoBehaviour
 		}
 		// Prefabs whose names start with "0" or "1" keep their own rotation; others get the stored
 		// angle z.
-		if (gameObject != null && gameObject.name.Substring(0, 1) != "0" && gameObject.name.Substring(0, 1) != "1")
+		if (element != null && element.name.Substring(0, 1) != "0" && element.name.Substring(0, 1) != "1")
 			Obrot(0);
 	}
 
@@ -302,47 +302,47 @@ public class EdytorMap : MonoBehaviour
 	/// </summary>
 	public virtual void Lustro(GameObject dziecko, Vector2 poz)
 	{
-		GameObject gameObject;
+		GameObject kopia;
 		if (lustro >= 1)
 		{
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
 					new Vector2(rozmiarMapy.x - poz.x - 1, poz.y),
 					dziecko.transform.rotation
 				);
 			Destroy(pola[(int)(rozmiarMapy.x - poz.x - 1), (int)poz.y].gameObject);
-			gameObject.transform.parent = mapaPola.transform;
-			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)poz.y] = gameObject;
+			kopia.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)poz.y] = kopia;
 			if (dziecko.transform.childCount > 0)
 			{
-				gameObject.transform.eulerAngles = new Vector3(
-					gameObject.transform.eulerAngles.x,
-					gameObject.transform.eulerAngles.y,
-					gameObject.transform.eulerAngles.z + 90
+				kopia.transform.eulerAngles = new Vector3(
+					kopia.transform.eulerAngles.x,
+					kopia.transform.eulerAngles.y,
+					kopia.transform.eulerAngles.z + 90
 				);
 			}
 		}
 		if (lustro >= 2)
 		{
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
 					new Vector2(poz.x, rozmiarMapy.y - poz.y - 1),
 					dziecko.transform.rotation
 				);
 			Destroy(pola[(int)poz.x, (int)(rozmiarMapy.y - poz.y - 1)].gameObject);
-			gameObject.transform.parent = mapaPola.transform;
-			pola[(int)poz.x, (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			kopia.transform.parent = mapaPola.transform;
+			pola[(int)poz.x, (int)(rozmiarMapy.y - poz.y - 1)] = kopia;
 			if (dziecko.transform.childCount > 0)
 			{
-				gameObject.transform.eulerAngles = new Vector3(
-					gameObject.transform.eulerAngles.x,
-					gameObject.transform.eulerAngles.y,
-					gameObject.transform.eulerAngles.z - 90
+				kopia.transform.eulerAngles = new Vector3(
+					kopia.transform.eulerAngles.x,
+					kopia.transform.eulerAngles.y,
+					kopia.transform.eulerAngles.z - 90
 				);
 			}
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
 					new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1),
@@ -351,20 +351,20 @@ public class EdytorMap : MonoBehaviour
 			Destroy(
 				pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)].gameObject
 			);
-			gameObject.transform.parent = mapaPola.transform;
-			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			kopia.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = kopia;
 			if (dziecko.transform.childCount > 0)
 			{
-				gameObject.transform.eulerAngles = new Vector3(
-					gameObject.transform.eulerAngles.x,
-					gameObject.transform.eulerAngles.y,
-					gameObject.transform.eulerAngles.z - 180
+				kopia.transform.eulerAngles = new Vector3(
+					kopia.transform.eulerAngles.x,
+					kopia.transform.eulerAngles.y,
+					kopia.transform.eulerAngles.z - 180
 				);
 			}
 		}
 		if (lustro == -1)
 		{
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
 					new Vector2(rozmiarMapy.x - poz.x - 1, rozmiarMapy.y - poz.y - 1),
@@ -373,14 +373,14 @@ public class EdytorMap : MonoBehaviour
 			Destroy(
 				pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)].gameObject
 			);
-			gameObject.transform.parent = mapaPola.transform;
-			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = gameObject;
+			kopia.transform.parent = mapaPola.transform;
+			pola[(int)(rozmiarMapy.x - poz.x - 1), (int)(rozmiarMapy.y - poz.y - 1)] = kopia;
 			if (dziecko.transform.childCount > 0)
 			{
-				gameObject.transform.eulerAngles = new Vector3(
-					gameObject.transform.eulerAngles.x,
-					gameObject.transform.eulerAngles.y,
-					gameObject.transform.eulerAngles.z - 180
+				kopia.transform.eulerAngles = new Vector3(
+					kopia.transform.eulerAngles.x,
+					kopia.transform.eulerAngles.y,
+					kopia.transform.eulerAngles.z - 180
 				);
 			}
 		}
@@ -392,59 +392,59 @@ public class EdytorMap : MonoBehaviour
 	/// </summary>
 	public virtual void LustroObiekty(GameObject dziecko)
 	{
-		Vector3 vector3 = dziecko.transform.position;
-		GameObject gameObject;
-		if (lustro >= 1 && !Physics2D.OverlapPoint(new Vector2(rozmiarMapy.x - vector3.x - 1, vector3.y)))
+		Vector3 pozycja = dziecko.transform.position;
+		GameObject kopia;
+		if (lustro >= 1 && !Physics2D.OverlapPoint(new Vector2(rozmiarMapy.x - pozycja.x - 1, pozycja.y)))
 		{
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
-					new Vector2(rozmiarMapy.x - vector3.x - 1, vector3.y),
+					new Vector2(rozmiarMapy.x - pozycja.x - 1, pozycja.y),
 					dziecko.transform.rotation
 				);
-			gameObject.transform.parent = mapaObiekty.transform;
+			kopia.transform.parent = mapaObiekty.transform;
 		}
 		if (lustro >= 2)
 		{
 			if (
 				!Physics2D.OverlapPoint(
-					new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1)
+					new Vector2(rozmiarMapy.x - pozycja.x - 1, rozmiarMapy.y - pozycja.y - 1)
 				)
 			)
 			{
-				gameObject = (GameObject)
+				kopia = (GameObject)
 					Instantiate(
 						dziecko,
-						new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1),
+						new Vector2(rozmiarMapy.x - pozycja.x - 1, rozmiarMapy.y - pozycja.y - 1),
 						dziecko.transform.rotation
 					);
-				gameObject.transform.parent = mapaObiekty.transform;
+				kopia.transform.parent = mapaObiekty.transform;
 			}
-			if (!Physics2D.OverlapPoint(new Vector2(vector3.x, rozmiarMapy.y - vector3.y - 1)))
+			if (!Physics2D.OverlapPoint(new Vector2(pozycja.x, rozmiarMapy.y - pozycja.y - 1)))
 			{
-				gameObject = (GameObject)
+				kopia = (GameObject)
 					Instantiate(
 						dziecko,
-						new Vector2(vector3.x, rozmiarMapy.y - vector3.y - 1),
+						new Vector2(pozycja.x, rozmiarMapy.y - pozycja.y - 1),
 						dziecko.transform.rotation
 					);
-				gameObject.transform.parent = mapaObiekty.transform;
+				kopia.transform.parent = mapaObiekty.transform;
 			}
 		}
 		if (
 			lustro == -1
 			&& !Physics2D.OverlapPoint(
-				new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1)
+				new Vector2(rozmiarMapy.x - pozycja.x - 1, rozmiarMapy.y - pozycja.y - 1)
 			)
 		)
 		{
-			gameObject = (GameObject)
+			kopia = (GameObject)
 				Instantiate(
 					dziecko,
-					new Vector2(rozmiarMapy.x - vector3.x - 1, rozmiarMapy.y - vector3.y - 1),
+					new Vector2(rozmiarMapy.x - pozycja.x - 1, rozmiarMapy.y - pozycja.y - 1),
 					dziecko.transform.rotation
 				);
-			gameObject.transform.parent = mapaObiekty.transform;
+			kopia.transform.parent = mapaObiekty.transform;
 		}
 	}
 
@@ -519,11 +519,11 @@ public class EdytorMap : MonoBehaviour
 				!Physics2D.OverlapPoint(rodzic.transform.GetChild(i).position)
 			)
 				continue;
-			GameObject gameObject = Physics2D.OverlapPoint(rodzic.transform.GetChild(i).position)
+			GameObject obiekt = Physics2D.OverlapPoint(rodzic.transform.GetChild(i).position)
 				.gameObject;
-			if (gameObject.tag != "Neutralne")
+			if (obiekt.tag != "Neutralne")
 			{
-				Destroy(gameObject);
+				Destroy(obiekt);
 				LustroUsun(rodzic.transform.GetChild(i).position);
 			}
 		}

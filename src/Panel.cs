@@ -173,18 +173,18 @@ public class Panel : MonoBehaviour {
 			return;
 		}
 		if (i == 3) {
-			GameObject[] d = GameObject.FindGameObjectsWithTag(id);
-			for (int j = 0; j < d.Length; j++) {
-				if (d[j].name.Substring(2, 1) != "B") {
-					((AI)d[j].GetComponent(typeof(AI))).staty[0] += ((AI)d[j].GetComponent(typeof(AI))).staty[0] * 0.1f;
+			GameObject[] obiekty = GameObject.FindGameObjectsWithTag(id);
+			for (int j = 0; j < obiekty.Length; j++) {
+				if (obiekty[j].name.Substring(2, 1) != "B") {
+					((AI)obiekty[j].GetComponent(typeof(AI))).staty[0] += ((AI)obiekty[j].GetComponent(typeof(AI))).staty[0] * 0.1f;
 				}
 			}
 		}
 		else {
-			GameObject[] budynek = GameObject.FindGameObjectsWithTag(id);
-			for (int k = 0; k < budynek.Length; k++) {
-				if (budynek[k].name.Substring(2, 1) != "B") {
-					((Dane)budynek[k].GetComponent(typeof(Dane))).pancerz += 12;
+			GameObject[] obiekty = GameObject.FindGameObjectsWithTag(id);
+			for (int k = 0; k < obiekty.Length; k++) {
+				if (obiekty[k].name.Substring(2, 1) != "B") {
+					((Dane)obiekty[k].GetComponent(typeof(Dane))).pancerz += 12;
 				}
 			}
 		}
@@ -228,9 +228,9 @@ public class Panel : MonoBehaviour {
 			}
 			Vector3 srednia = new Vector3();
 			float odstep = 1.1f;
-			List<GameObject> gracze = new List<GameObject>();
-			List<GameObject> kopalnie = new List<GameObject>();
-			List<GameObject> jednostki = new List<GameObject>();
+			List<GameObject> grupaPierwsza = new List<GameObject>();
+			List<GameObject> grupaDruga = new List<GameObject>();
+			List<GameObject> grupaTrzecia = new List<GameObject>();
 			float[] ilosc = new float[3];
 			foreach (GameObject jednostka in zaznaczoneJednostki) {
 				if (!jednostka) {
@@ -239,23 +239,23 @@ public class Panel : MonoBehaviour {
 				srednia += jednostka.transform.position;
 				// Splits units into three groups by the character at index 6: "0", "1", or
 				// anything else.
-				string tag = jednostka.name.Substring(6, 1);
-				if (tag == "0") {
-					gracze.Add(jednostka);
+				string rodzaj = jednostka.name.Substring(6, 1);
+				if (rodzaj == "0") {
+					grupaPierwsza.Add(jednostka);
 				}
-				else if (tag == "1") {
-					kopalnie.Add(jednostka);
+				else if (rodzaj == "1") {
+					grupaDruga.Add(jednostka);
 				}
 				else {
-					jednostki.Add(jednostka);
+					grupaTrzecia.Add(jednostka);
 				}
 			}
 			// Divides by the units counted above, without the destroyed entries.
-			srednia = new Vector3(srednia.x / (gracze.Count + kopalnie.Count + jednostki.Count), srednia.y / (gracze.Count + kopalnie.Count + jednostki.Count), 0);
+			srednia = new Vector3(srednia.x / (grupaPierwsza.Count + grupaDruga.Count + grupaTrzecia.Count), srednia.y / (grupaPierwsza.Count + grupaDruga.Count + grupaTrzecia.Count), 0);
 
-			ilosc[0] = gracze.Count;
-			ilosc[1] = kopalnie.Count;
-			ilosc[2] = jednostki.Count;
+			ilosc[0] = grupaPierwsza.Count;
+			ilosc[1] = grupaDruga.Count;
+			ilosc[2] = grupaTrzecia.Count;
 			int grupy = 0;
 			if (ilosc[0] > 0)
 				grupy++;
@@ -287,12 +287,12 @@ public class Panel : MonoBehaviour {
 			bool opoznienie = false;
 			if (ilosc[0] > 0) {
 				if (ilosc[1] > 0) {
-					if (Vector2.Distance(gracze[0].transform.position, kliknieto) > Vector2.Distance(kopalnie[0].transform.position, kliknieto)) {
+					if (Vector2.Distance(grupaPierwsza[0].transform.position, kliknieto) > Vector2.Distance(grupaDruga[0].transform.position, kliknieto)) {
 						opoznienie = true;
 					}
 				}
 				else if (ilosc[2] > 0) {
-					if (Vector2.Distance(gracze[0].transform.position, kliknieto) > Vector2.Distance(jednostki[0].transform.position, kliknieto)) {
+					if (Vector2.Distance(grupaPierwsza[0].transform.position, kliknieto) > Vector2.Distance(grupaTrzecia[0].transform.position, kliknieto)) {
 						opoznienie = true;
 					}
 				}
@@ -305,8 +305,8 @@ public class Panel : MonoBehaviour {
 						// centred on the click. For 4 units the offsets are 2.2, 1.1, 0 and -1.1.
 						float licz = odstep * 0.5f * ilosc[0];
 						for (int i = 0; i < ilosc[0]; i++) {
-							((PoszukujWroga)gracze[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), gracze[i]);
+							((PoszukujWroga)grupaPierwsza[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaPierwsza[i]);
 							licz -= odstep;
 						}
 					}
@@ -314,12 +314,12 @@ public class Panel : MonoBehaviour {
 						float licz = odstep * 0.5f * ilosc[1];
 						Vector3 przes = wektorA.right * formacja;
 						for (int i = 0; i < ilosc[1]; i++) {
-							((PoszukujWroga)kopalnie[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							((PoszukujWroga)grupaDruga[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 							if (opoznienie) {
-								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), kopalnie[i], 2));
+								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), grupaDruga[i], 2));
 							}
 							else {
-								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), kopalnie[i]);
+								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaDruga[i]);
 							}
 							licz -= odstep;
 						}
@@ -330,29 +330,29 @@ public class Panel : MonoBehaviour {
 						// travel.
 						Vector3 przes = wektorA.right * -formacja * 2;
 						for (int i = 0; i < ilosc[2]; i++) {
-							string dodatek = jednostki[i].name.Substring(3, 1);
+							string dodatek = grupaTrzecia[i].name.Substring(3, 1);
 							// Clicking a Drzewo switches units with 2 or 3 at index 3 to deposit
 							// 2. Clicking a Kopalnia switches units with 1 or 3 at index 3 to
 							// deposit 1.
 							if (tag == "Drzewo") {
 								if (dodatek == "3" || dodatek == "2") {
-									StartCoroutine(((Drwal)jednostki[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(2));
+									StartCoroutine(((Drwal)grupaTrzecia[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(2));
 								}
 							}
 							else if (tag == "Kopalnia") {
 								if (dodatek == "3" || dodatek == "1") {
-									StartCoroutine(((Drwal)jednostki[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(1));
+									StartCoroutine(((Drwal)grupaTrzecia[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(1));
 								}
 							}
-							if (jednostki[i].name.Substring(2, 1) == "J") {
-								((PoszukujWroga)jednostki[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							if (grupaTrzecia[i].name.Substring(2, 1) == "J") {
+								((PoszukujWroga)grupaTrzecia[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 							}
 							
 							if (opoznienie) {
-								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i], 4));
+								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i], 4));
 							}
 							else {
-								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i]);
+								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i]);
 							}
 							licz -= odstep;
 						}
@@ -364,8 +364,8 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[0];
 					Vector3 przes = wektorA.right * formacja;
 					for (int i = 0; i < ilosc[0]; i++) {
-						((PoszukujWroga)gracze[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
-						siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), gracze[i]);
+						((PoszukujWroga)grupaPierwsza[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaPierwsza[i]);
 						licz -= odstep;
 					}
 				}
@@ -373,12 +373,12 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[1];
 					Vector3 przes = wektorA.right * formacja;
 					for (int i = 0; i < ilosc[1]; i++) {
-						((PoszukujWroga)kopalnie[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						((PoszukujWroga)grupaDruga[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 						if (opoznienie) {
-							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), kopalnie[i], 2));
+							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), grupaDruga[i], 2));
 						}
 						else {
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), kopalnie[i]);
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaDruga[i]);
 						}
 						licz -= odstep;
 					}
@@ -387,15 +387,15 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[2];
 					Vector3 przes = wektorA.right * -formacja * 2;
 					for (int i = 0; i < ilosc[2]; i++) {
-						if (jednostki[i].name.Substring(2, 1) == "J") {
-							((PoszukujWroga)jednostki[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						if (grupaTrzecia[i].name.Substring(2, 1) == "J") {
+							((PoszukujWroga)grupaTrzecia[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 						}
 						
 						if (opoznienie) {
-							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i], 4));
+							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i], 4));
 						}
 						else {
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i]);
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i]);
 						}
 						licz -= odstep;
 					}
@@ -474,30 +474,30 @@ public class Panel : MonoBehaviour {
 		if (Input.GetMouseButtonDown(1) && zaznaczoneJednostki.Count > 0 && (!zaznaczoneJednostki[0] || zaznaczoneJednostki[0].name.Substring(2, 1) != "B")) {
 			Vector3 srednia = new Vector3();
 			float odstep = 1.1f;
-			List<GameObject> gracze = new List<GameObject>();
-			List<GameObject> kopalnie = new List<GameObject>();
-			List<GameObject> jednostki = new List<GameObject>();
+			List<GameObject> grupaPierwsza = new List<GameObject>();
+			List<GameObject> grupaDruga = new List<GameObject>();
+			List<GameObject> grupaTrzecia = new List<GameObject>();
 			float[] ilosc = new float[3];
 			foreach (GameObject jednostka in zaznaczoneJednostki) {
 				if (!jednostka) {
 					continue;
 				}
 				srednia += jednostka.transform.position;
-				string tag = jednostka.name.Substring(6, 1);
-				if (tag == "0") {
-					gracze.Add(jednostka);
+				string rodzaj = jednostka.name.Substring(6, 1);
+				if (rodzaj == "0") {
+					grupaPierwsza.Add(jednostka);
 				}
-				else if (tag == "1") {
-					kopalnie.Add(jednostka);
+				else if (rodzaj == "1") {
+					grupaDruga.Add(jednostka);
 				}
 				else {
-					jednostki.Add(jednostka);
+					grupaTrzecia.Add(jednostka);
 				}
 			}
-			srednia = new Vector3(srednia.x / (gracze.Count + kopalnie.Count + jednostki.Count), srednia.y / (gracze.Count + kopalnie.Count + jednostki.Count), 0);
-			ilosc[0] = gracze.Count;
-			ilosc[1] = kopalnie.Count;
-			ilosc[2] = jednostki.Count;
+			srednia = new Vector3(srednia.x / (grupaPierwsza.Count + grupaDruga.Count + grupaTrzecia.Count), srednia.y / (grupaPierwsza.Count + grupaDruga.Count + grupaTrzecia.Count), 0);
+			ilosc[0] = grupaPierwsza.Count;
+			ilosc[1] = grupaDruga.Count;
+			ilosc[2] = grupaTrzecia.Count;
 			int grupy = 0;
 			if (ilosc[0] > 0)
 				grupy++;
@@ -519,12 +519,12 @@ public class Panel : MonoBehaviour {
 			bool opoznienie = false;
 			if (ilosc[0] > 0) {
 				if (ilosc[1] > 0) {
-					if (Vector2.Distance(gracze[0].transform.position, kliknieto) > Vector2.Distance(kopalnie[0].transform.position, kliknieto)) {
+					if (Vector2.Distance(grupaPierwsza[0].transform.position, kliknieto) > Vector2.Distance(grupaDruga[0].transform.position, kliknieto)) {
 						opoznienie = true;
 					}
 				}
 				else if (ilosc[2] > 0) {
-					if (Vector2.Distance(gracze[0].transform.position, kliknieto) > Vector2.Distance(jednostki[0].transform.position, kliknieto)) {
+					if (Vector2.Distance(grupaPierwsza[0].transform.position, kliknieto) > Vector2.Distance(grupaTrzecia[0].transform.position, kliknieto)) {
 						opoznienie = true;
 					}
 				}
@@ -535,8 +535,8 @@ public class Panel : MonoBehaviour {
 					if (ilosc[0] > 0) {
 						float licz = odstep * 0.5f * ilosc[0];
 						for (int i = 0; i < ilosc[0]; i++) {
-							((PoszukujWroga)gracze[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), gracze[i]);
+							((PoszukujWroga)grupaPierwsza[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaPierwsza[i]);
 							licz -= odstep;
 						}
 					}
@@ -544,12 +544,12 @@ public class Panel : MonoBehaviour {
 						float licz = odstep * 0.5f * ilosc[1];
 						Vector3 przes = wektorA.right * formacja;
 						for (int i = 0; i < ilosc[1]; i++) {
-							((PoszukujWroga)kopalnie[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							((PoszukujWroga)grupaDruga[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 							if (opoznienie) {
-								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), kopalnie[i], 2));
+								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), grupaDruga[i], 2));
 							}
 							else {
-								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), kopalnie[i]);
+								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaDruga[i]);
 							}
 							licz -= odstep;
 						}
@@ -558,26 +558,26 @@ public class Panel : MonoBehaviour {
 						float licz = odstep * 0.5f * ilosc[2];
 						Vector3 przes = wektorA.right * -formacja * 2;
 						for (int i = 0; i < ilosc[2]; i++) {
-							string dodatek = jednostki[i].name.Substring(3, 1);
+							string dodatek = grupaTrzecia[i].name.Substring(3, 1);
 							if (tag == "Drzewo") {
 								if (dodatek == "3" || dodatek == "2") {
-									StartCoroutine(((Drwal)jednostki[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(2));
+									StartCoroutine(((Drwal)grupaTrzecia[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(2));
 								}
 							}
 							else if (tag == "Kopalnia") {
 								if (dodatek == "3" || dodatek == "1") {
-									StartCoroutine(((Drwal)jednostki[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(1));
+									StartCoroutine(((Drwal)grupaTrzecia[i].transform.Find("Surowce").GetComponent(typeof(Drwal))).ZmianaZloza(1));
 								}
 							}
-							if (jednostki[i].name.Substring(2, 1) == "J") {
-								((PoszukujWroga)jednostki[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+							if (grupaTrzecia[i].name.Substring(2, 1) == "J") {
+								((PoszukujWroga)grupaTrzecia[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 							}
 							
 							if (opoznienie) {
-								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i], 4));
+								StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i], 4));
 							}
 							else {
-								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i]);
+								siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i]);
 							}
 							licz -= odstep;
 						}
@@ -589,8 +589,8 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[0];
 					Vector3 przes = wektorA.right * formacja;
 					for (int i = 0; i < ilosc[0]; i++) {
-						((PoszukujWroga)gracze[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
-						siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), gracze[i]);
+						((PoszukujWroga)grupaPierwsza[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaPierwsza[i]);
 						licz -= odstep;
 					}
 				}
@@ -598,12 +598,12 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[1];
 					Vector3 przes = wektorA.right * formacja;
 					for (int i = 0; i < ilosc[1]; i++) {
-						((PoszukujWroga)kopalnie[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						((PoszukujWroga)grupaDruga[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 						if (opoznienie) {
-							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), kopalnie[i], 2));
+							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz - przes), grupaDruga[i], 2));
 						}
 						else {
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), kopalnie[i]);
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz), grupaDruga[i]);
 						}
 						licz -= odstep;
 					}
@@ -612,15 +612,15 @@ public class Panel : MonoBehaviour {
 					float licz = odstep * 0.5f * ilosc[2];
 					Vector3 przes = wektorA.right * -formacja * 2;
 					for (int i = 0; i < ilosc[2]; i++) {
-						if (jednostki[i].name.Substring(2, 1) == "J") {
-							((PoszukujWroga)jednostki[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
+						if (grupaTrzecia[i].name.Substring(2, 1) == "J") {
+							((PoszukujWroga)grupaTrzecia[i].transform.Find("PoszukujWroga").GetComponent(typeof(PoszukujWroga))).wartosc = 50;
 						}
 						
 						if (opoznienie) {
-							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i], 4));
+							StartCoroutine(Odczekaj((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i], 4));
 						}
 						else {
-							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), jednostki[i]);
+							siatka.Ustaw((Vector2)(kliknieto + wektorA.up * licz + przes), grupaTrzecia[i]);
 						}
 						licz -= odstep;
 					}

@@ -24,25 +24,25 @@ public class Wymagania : MonoBehaviour
 	/// </summary>
 	public virtual bool SzkolJednostke(int rasa, int id, string nazwa)
 	{
-		Vector3 vector3Var = new Vector3();
+		Vector3 koszt = new Vector3();
 		if (rasa == 1)
 		{
-			vector3Var = this.kosztJednostkiLudzie[id];
+			koszt = this.kosztJednostkiLudzie[id];
 		}
 
 		Surowce surowce = (Surowce)GameObject.FindGameObjectWithTag("Surowce").transform.Find(nazwa).GetComponent(typeof(Surowce));
 		int succes = 0;
-		if (!(surowce.surowiec[0] - vector3Var.x < 0))
+		if (!(surowce.surowiec[0] - koszt.x < 0))
 		{
-			if (!(surowce.surowiec[1] - vector3Var.y < 0))
+			if (!(surowce.surowiec[1] - koszt.y < 0))
 			{
-				if (!(surowce.zywnoscMaksymalna < surowce.zywnosc + vector3Var.z))
+				if (!(surowce.zywnoscMaksymalna < surowce.zywnosc + koszt.z))
 				{
 					// Cost x is gold, y is lumber and z is food; the fractional parts are dropped
 					// when writing back.
-					surowce.surowiec[0] = (int)(surowce.surowiec[0] - vector3Var.x);
-					surowce.surowiec[1] = (int)(surowce.surowiec[1] - vector3Var.y);
-					surowce.zywnosc = (int)(surowce.zywnosc + vector3Var.z);
+					surowce.surowiec[0] = (int)(surowce.surowiec[0] - koszt.x);
+					surowce.surowiec[1] = (int)(surowce.surowiec[1] - koszt.y);
+					surowce.zywnosc = (int)(surowce.zywnosc + koszt.z);
 					succes = 1;
 				}
 			}

@@ -6,9 +6,9 @@ public class WyznaczanieDystansu : MonoBehaviour
     {
         var ray = Camera.main.ScreenPointToRay(screenPosition);
         // The z = 0 plane, spanning world X and Y.
-        var Plane = new Plane(Vector3.forward, new Vector3(0, 0, 0));
+        var plaszczyzna = new Plane(Vector3.forward, new Vector3(0, 0, 0));
         // A parallel ray leaves distance 0, returning the ray's origin.
-        Plane.Raycast(ray, out var distance);
+        plaszczyzna.Raycast(ray, out var distance);
         return ray.GetPoint(distance);
     }
 }
