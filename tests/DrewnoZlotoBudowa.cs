@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G5-G7, G19: lumber, gold, building, messages.</summary>
+/// <summary>Lumber, gold, building, messages.</summary>
 public class DrewnoZlotoBudowa : Rozgrywka
 {
 	static readonly Vector3 robotnicyOd = new Vector3(10.5f, 7.5f, 0), robotnicyDo = new Vector3(11.5f, 10.5f, 0);
@@ -108,7 +108,7 @@ public class DrewnoZlotoBudowa : Rozgrywka
 		Graj("wait 0.2");
 		Wyslij(new Vector3(8, 9, 0));
 		Assert.Equal("Unavailable to build there!", Tekst("Komunikat"));
-		// A message shows for 2 s (G19).
+		// A message shows for 2 s.
 		Graj("wait 1.9");
 		Assert.Equal("Unavailable to build there!", Tekst("Komunikat"));
 		Graj("wait 0.2");

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>E1-E7: the map editor.</summary>
+/// <summary>The map editor.</summary>
 public class Edytor : Rozgrywka
 {
 	public Edytor() : base("Edytor") { }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G22: the computer opponent.</summary>
+/// <summary>The computer opponent.</summary>
 public class Komputer : Rozgrywka
 {
 	static SI SI => Komponent<SI>("Surowce/2");

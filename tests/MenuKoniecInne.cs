@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>G18, G20, G21, G23, G24: pause menu, end of game, day and night, small scripts, public calls.</summary>
+/// <summary>Pause menu, end of game, day and night, small scripts, public calls.</summary>
 public class MenuKoniecInne : Rozgrywka
 {
 	static string Menu(int i) => GameObject.Find("CanvasSkalowanie/MenuPodreczne").transform.GetChild(i).GetComponent<Text>().text;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G1-G4: start, camera, selection, move orders.</summary>
+/// <summary>Start, camera, selection, move orders.</summary>
 public class StartKameraRuch : Rozgrywka
 {
 	static readonly Vector3 robotnicyOd = new Vector3(10.5f, 7.5f, 0), robotnicyDo = new Vector3(11.5f, 10.5f, 0);

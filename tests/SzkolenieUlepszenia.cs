@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>G8-G10: training, forge upgrades, fortress.</summary>
+/// <summary>Training, forge upgrades, fortress.</summary>
 public class SzkolenieUlepszenia : Rozgrywka
 {
 	static readonly Vector3 koszary = new Vector3(13, 14, 0);

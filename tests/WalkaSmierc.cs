@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G11-G13: combat, death, effects.</summary>
+/// <summary>Combat, death, effects.</summary>
 public class WalkaSmierc : Rozgrywka
 {
 	[Fact]

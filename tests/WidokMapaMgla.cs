@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>G14-G17: sight, minimap, fog of war, health bars.</summary>
+/// <summary>Sight, minimap, fog of war, health bars.</summary>
 public class WidokMapaMgla : Rozgrywka
 {
 	static Transform Mapka => GameObject.Find("CanvasSkalowanieStatic/Mapka").transform;
